@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
-using FENROVAN.Code.Globals;
+using static FENROVAN.Code.Globals;
 using FENROVAN.ResourceStrings;
 
 namespace FENROVAN
@@ -429,7 +429,7 @@ namespace FENROVAN
                 else
                 {
                     Mastercam.IO.DialogManager.Exception(
-                        UtilityService.GetMastercamException(
+                        UtilityService.Instance.GetMastercamException(
                             new Exception(ApplicationStrings.InvalidCabinetVisionSolidUltimateCutlist)));
                     break;
                 }

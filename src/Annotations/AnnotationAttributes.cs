@@ -183,4 +183,33 @@ namespace FENROVAN.Annotations {
   [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter, Inherited = true)]
   public sealed class RazorSectionAttribute : Attribute {
   }
+
+  /// <summary>
+  /// Indicates that the marked symbol is used implicitly (reflection, data binding, the host), so it is not unused.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+  public sealed class UsedImplicitlyAttribute : Attribute {
+  }
+
+  /// <summary>
+  /// Indicates that the value of the marked element can never be null.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+  public sealed class NotNullAttribute : Attribute {
+  }
+
+  /// <summary>
+  /// Indicates that a parameter is a path to a file or a folder, relative to BasePath when one is given.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Parameter)]
+  public class PathReferenceAttribute : Attribute {
+    public PathReferenceAttribute() {
+    }
+
+    public PathReferenceAttribute([PathReference] string basePath) {
+      BasePath = basePath;
+    }
+
+    public string BasePath { get; private set; }
+  }
 }

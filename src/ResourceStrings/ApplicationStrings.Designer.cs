@@ -47,9 +47,9 @@ namespace FENROVAN.ResourceStrings {
             }
         }
         
-        public static string AboutDorririaATPMenuItem {
+        public static string AboutMastercamATPMenuItem {
             get {
-                return ResourceManager.GetString("AboutDorririaATPMenuItem", resourceCulture);
+                return ResourceManager.GetString("AboutMastercamATPMenuItem", resourceCulture);
             }
         }
         
@@ -119,9 +119,9 @@ namespace FENROVAN.ResourceStrings {
             }
         }
         
-        public static string ATPDorririaConfigurationEnabled {
+        public static string ATPMastercamConfigurationEnabled {
             get {
-                return ResourceManager.GetString("ATPDorririaConfigurationEnabled", resourceCulture);
+                return ResourceManager.GetString("ATPMastercamConfigurationEnabled", resourceCulture);
             }
         }
         
@@ -953,33 +953,33 @@ namespace FENROVAN.ResourceStrings {
             }
         }
         
-        public static string DorririaATPHelpMenuItem {
+        public static string MastercamATPHelpMenuItem {
             get {
-                return ResourceManager.GetString("DorririaATPHelpMenuItem", resourceCulture);
+                return ResourceManager.GetString("MastercamATPHelpMenuItem", resourceCulture);
             }
         }
         
-        public static string DorririaCutlistSaved {
+        public static string MastercamCutlistSaved {
             get {
-                return ResourceManager.GetString("DorririaCutlistSaved", resourceCulture);
+                return ResourceManager.GetString("MastercamCutlistSaved", resourceCulture);
             }
         }
         
-        public static string DorririaCutlistSaveFailed {
+        public static string MastercamCutlistSaveFailed {
             get {
-                return ResourceManager.GetString("DorririaCutlistSaveFailed", resourceCulture);
+                return ResourceManager.GetString("MastercamCutlistSaveFailed", resourceCulture);
             }
         }
         
-        public static string DorririaExe {
+        public static string MastercamExe {
             get {
-                return ResourceManager.GetString("DorririaExe", resourceCulture);
+                return ResourceManager.GetString("MastercamExe", resourceCulture);
             }
         }
         
-        public static string DorririaFiles {
+        public static string MastercamFiles {
             get {
-                return ResourceManager.GetString("DorririaFiles", resourceCulture);
+                return ResourceManager.GetString("MastercamFiles", resourceCulture);
             }
         }
         

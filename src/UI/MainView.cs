@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FENROVAN.Code;
-using FENROVAN.Code.Globals;
+using static FENROVAN.Code.Globals;
 using Infragistics.Win;
 using FENROVAN.Code.Managers;
 using FENROVAN.Code.Help;

@@ -646,7 +646,7 @@ namespace FENROVAN.UI
         {
             grdFilesList.DisplayLayout.RowConnectorStyle = RowConnectorStyle.Dashed;
             e.Layout.Override.HeaderClickAction = HeaderClickAction.Select;
-            e.Layout.Bands[0].Columns["Grain"].Style = ColumnStyle.DropDownValidate;
+            e.Layout.Bands[0].Columns["Grain"].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.DropDownValidate;
             e.Layout.Bands[0].Columns["Grain"].ValueList = cboMaterialGrain;
             e.Layout.Bands[0].Columns["Grain"].CalculateAutoResizeWidth(PerformAutoSizeType.VisibleRows, true);
             e.Layout.Bands[0].Columns["Grain"].ButtonDisplayStyle = ButtonDisplayStyle.OnCellActivate;
@@ -658,7 +658,7 @@ namespace FENROVAN.UI
             cboMaterialGrain.DisplayMember = "Grain";
             cboMaterialGrain.DisplayLayout.Override.CellAppearance.BackColor = Color.LightYellow;
 
-            e.Layout.Bands[0].Columns["Files"].Style = ColumnStyle.EditButton;
+            e.Layout.Bands[0].Columns["Files"].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.EditButton;
             e.Layout.Bands[0].Columns["Files"].ButtonDisplayStyle = ButtonDisplayStyle.OnCellActivate;
             e.Layout.Bands[0].Columns["Files"].CellButtonAppearance.Image = Properties.Resources.Open;
             e.Layout.Bands[0].Columns["Files"].CellButtonAppearance.ImageHAlign = HAlign.Center;

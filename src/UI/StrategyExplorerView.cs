@@ -9,7 +9,7 @@ namespace FENROVAN.UI
     using Infragistics.Win;
     using Infragistics.Win.UltraWinGrid;
     
-    using Microsoft.VisualBasic;
+    using Interaction = Microsoft.VisualBasic.Interaction;
 
     using Mastercam.App;
     using Mastercam.App.Exceptions;

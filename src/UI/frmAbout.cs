@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FENROVAN.Code;
-using FENROVAN.Code.BoundInterfaces;
 using FENROVAN.Code.Managers;
 using FENROVAN.ResourceStrings;
 

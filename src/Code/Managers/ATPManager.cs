@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using FENROVAN.ResourceStrings;
 using FENROVAN.UI;
-using Globals = FENROVAN.Code.Managers.Globals;
+using Globals = FENROVAN.Code.Globals;
 using Infragistics.Win.UltraWinGrid;
 using Mastercam.IO;
 using Mastercam.IO.Types;
@@ -49,11 +49,11 @@ namespace FENROVAN.Code.Managers
 
             switch (definition.Product)
             {
-                case Globals.CabinetProduct.KCDW:
+                case Globals.CabinetProduct.Kcdw:
                     batch.KcdwOrMastercamReportDetails = CreateReportDetails();
                     break;
-                case Globals.CabinetProduct.GetPrinted:
-                case Globals.CabinetProduct.SpeedCrafter:
+                case Globals.CabinetProduct.CabinetVision:
+                case Globals.CabinetProduct.CabinetVisionSolidUltimate:
                   batch.ReportDetails = SingletonBehaviour<CutlistManager>.Instance.ReportHeader;
                   break;
                 case Globals.CabinetProduct.Mastercam:
@@ -220,11 +220,9 @@ namespace FENROVAN.Code.Managers
                 //Only do this for Mastercam Cabinet
                 switch (cabinetProduct)
                 {
-                    case Globals.CabinetProduct.GetPrinted:
-                    case Globals.CabinetProduct.SpeedCrafter:
-                    case Globals.CabinetProduct.EdgeBander:
-                    case Globals.CabinetProduct.KCDW:
-                    case Globals.CabinetProduct.ToolWay:
+                    case Globals.CabinetProduct.CabinetVision:
+                    case Globals.CabinetProduct.CabinetVisionSolidUltimate:
+                    case Globals.CabinetProduct.Kcdw:
                         if (SortFaces(ref batch) == MCamReturn.ErrorExit)
                         {
                             return MCamReturn.ErrorExit;
@@ -253,11 +251,9 @@ namespace FENROVAN.Code.Managers
                         // front-face DXF.
                         switch (cabinetProduct)
                         {
-                            case Globals.CabinetProduct.KCDW:
-                            case Globals.CabinetProduct.EdgeBander:
-                            case Globals.CabinetProduct.SpeedCrafter:
-                            case Globals.CabinetProduct.GetPrinted:
-                            case Globals.CabinetProduct.ToolWay:
+                            case Globals.CabinetProduct.Kcdw:
+                            case Globals.CabinetProduct.CabinetVisionSolidUltimate:
+                            case Globals.CabinetProduct.CabinetVision:
                                 if (part.IsBackFaceFile || part.FaceToNest == FaceType.Back )
                                 {
                                     dxfFilePath = part.BackFaceDxfFilePath;
@@ -288,7 +284,7 @@ namespace FENROVAN.Code.Managers
 
                         // A machine group is created for every opened part, because each part is a
                         // fresh drawing.
-                        var machineGroupIndex = UtilityService.Instance.CreateMachineGroup(batch.MachineDefinition);
+                        UtilityService.Instance.CreateMachineGroup(batch.MachineDefinition);
                         if (translateZedToTopOfPart)
                         {
                             UtilityService.Instance.TranslatePanelBottomZeroToTopZero(definition);
@@ -299,8 +295,8 @@ namespace FENROVAN.Code.Managers
                         // continue and is skipped.
                         switch (cabinetProduct)
                         {
-                            case Globals.CabinetProduct.GetPrinted:
-                            case Globals.CabinetProduct.SpeedCrafter:
+                            case Globals.CabinetProduct.CabinetVision:
+                            case Globals.CabinetProduct.CabinetVisionSolidUltimate:
                                 if (part.HasSecondaryOps)
                                 {
                                     if (part.HasToBeMirrored)
@@ -366,11 +362,9 @@ namespace FENROVAN.Code.Managers
                         var savePath = part.PrimaryMastercamDrawingFilePath;
                         switch (cabinetProduct)
                         {
-                            case Globals.CabinetProduct.GetPrinted:
-                            case Globals.CabinetProduct.SpeedCrafter:
-                            case Globals.CabinetProduct.EdgeBander:
-                            case Globals.CabinetProduct.KCDW:
-                            case Globals.CabinetProduct.ToolWay:
+                            case Globals.CabinetProduct.CabinetVision:
+                            case Globals.CabinetProduct.CabinetVisionSolidUltimate:
+                            case Globals.CabinetProduct.Kcdw:
                                 // Cut-list products save to the face file matching FaceToNest,
                                 // which is the same face chosen when opening. Other products save
                                 // to the primary drawing path.

@@ -5,10 +5,7 @@ using System.IO;
 using System.Linq;
 using Infragistics.Win.UltraWinGrid;
 using Mastercam.IO;
-using FENROVAN.Code.Factories;
-using FENROVAN.Code.Parsers;
-using FENROVAN.Code.Types;
-using static Globals;
+using static FENROVAN.Code.Globals;
 
 namespace FENROVAN.Code.Managers
 {
@@ -25,7 +22,7 @@ namespace FENROVAN.Code.Managers
             try
             {
                 //Cutlist
-                PartsList = CabinetFactory.Instance.GetPartsList(definition);
+                PartsList = CabinetFactory.GetPartsList(definition);
                 // Materials are derived from the freshly built parts, so they must be built after
                 // PartsList.
                 MaterialList = GetUniqueMaterialList(PartsList);
@@ -143,15 +140,15 @@ namespace FENROVAN.Code.Managers
             // Any other product gets an empty header.
             switch (definition.Product)
             {
-                case CabinetProduct.SolidWoodIndexOptimize:
+                case CabinetProduct.Kcdw:
                     reportList = CabinetFactory.GetReportDetails(definition);
                     break;
-                case CabinetProduct.SolidWood:  //Solid wood
-                case CabinetProduct.Casework:   //Casework
+                case CabinetProduct.CabinetVision:
+                case CabinetProduct.CabinetVisionSolidUltimate:
                 {
                     // Without a prefix there is no header information, so the header stays empty.
                     if (!string.IsNullOrEmpty(definition.CutlistDefinition.Preffix)) //No report header information so skip this step
-                        reportList = CabinetFactory.Instance.GetReportHeader(definition);
+                        reportList = CabinetFactory.GetReportHeader(definition);
                 }
                     break;
             }

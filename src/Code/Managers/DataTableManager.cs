@@ -10,7 +10,6 @@ using Mastercam.Database.Types;
 using Mastercam.IO;
 using Mastercam.Support;
 using FENROVAN.ResourceStrings;
-using FENROVAN.Code.Extensions;
 
 namespace FENROVAN.Code.Managers
 {

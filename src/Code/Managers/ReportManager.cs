@@ -289,7 +289,7 @@ namespace FENROVAN.Code.Managers
                 {
                     // For two-sided parts, the face that was not nested is listed by its Mastercam
                     // file. A FaceToNest value other than Front or Back adds nothing for the part.
-                    if (part.FaceType == Globals.NestWith.Both)
+                    if (part.FaceType == FaceType.Both)
                     {
                         switch (part.FaceToNest)
                         {

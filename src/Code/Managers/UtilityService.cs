@@ -329,7 +329,7 @@ namespace FENROVAN.Code.Managers
                 DialogManager.Error(message, ApplicationStrings.ApplicationTitle);
             }
         }
-        public MCamReturn LogAndDisplayMessage(string message, MessageSeverityType messageSeverityType, MCamReturn result)
+        public MCamReturn LogAndDisplayMessage(string message, MessageSeverityType messageSeverityType, MCamReturn result = MCamReturn.ErrorExit)
         {
             var exception = new MastercamException(message);
 
@@ -613,7 +613,7 @@ namespace FENROVAN.Code.Managers
             return activeConfiguration switch
             {
                 "BoxBuilder" => Globals.CabinetProduct.BoxBuilder,
-                "CabMaker32" => Globals.CabinetProduct.CabMaker32orCutMasterPro,
+                "CabMaker32" => Globals.CabinetProduct.CabMaker32,
                 "CabinetPlanner" => Globals.CabinetProduct.CabinetPlanner,
                 "CabinetSolutions" => Globals.CabinetProduct.CabinetSolutions,
                 "CabinetVision" => Globals.CabinetProduct.CabinetVision,

@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using FENROVAN.Code;
+using FENROVAN.Code.Managers;
+using Xunit;
+
+namespace FENROVAN.Tests
+{
+    public class CutlistTests
+    {
+        private static Definition Parse(Globals.CabinetProduct product, string folder, params string[] lines)
+        {
+            var definition = new Definition { Product = product };
+            definition.MySettings.Cutlist = Path.Combine(folder, "job.txt");
+            File.WriteAllLines(definition.MySettings.Cutlist, lines);
+            Assert.True(CutlistManager.Instance.ParseCutlist(definition));
+            return definition;
+        }
+
+        [Fact]
+        public void A_generic_cutlist_pairs_front_and_back_files_and_lists_each_material_once()
+        {
+            var folder = Host.NewFolder();
+            File.WriteAllText(Path.Combine(folder, "DOOR1B.dxf"), string.Empty);
+            Parse(Globals.CabinetProduct.Kcdw, folder,
+                "door1f.dxf,Door,300,600,18,Oak,1,2,1,0,F",
+                "shelf.dxf,Shelf,250,500,18,Birch,,1,0,1,F",
+                "side.dxf,Side,250,700,18,Oak,2,1,0,0,B");
+
+            var parts = CutlistManager.Instance.PartsList;
+            Assert.Equal(new[] { "Oak", "Birch" }, CutlistManager.Instance.MaterialList.ToArray());
+            Assert.Equal(Path.Combine(folder, "door1f.dxf"), parts[0].PrimaryDxf);
+            Assert.Equal("door1f.mcam", parts[0].PrimaryMastercamDrawingName);
+            Assert.Equal(FaceType.Both, parts[0].FaceType);
+            Assert.True(parts[0].HasSecondaryOps);
+            Assert.True(parts[0].AllowRotate);
+            Assert.Equal(FaceType.Front, parts[1].FaceType);
+            Assert.True(parts[1].Mirror);
+            Assert.Equal(FaceType.Back, parts[2].FaceType);
+            Assert.Equal(FaceType.Back, parts[2].SortFaceType);
+        }
+
+        [Fact]
+        public void A_cabinet_vision_cutlist_skips_header_lines_and_pairs_by_lower_case_f_and_b()
+        {
+            var folder = Host.NewFolder();
+            File.WriteAllText(Path.Combine(folder, "p1b.dxf"), string.Empty);
+            Parse(Globals.CabinetProduct.CabinetVision, folder,
+                "^Job:Kitchen",
+                "p1f.dxf,Door,300,600,18,Oak,1,2,1,F,0",
+                "p2.dxf,Back panel,300,600,18,Oak,1,1,0,B,1");
+
+            var parts = CutlistManager.Instance.PartsList;
+            Assert.Equal(2, parts.Count);
+            Assert.Equal(FaceType.Both, parts[0].FaceType);
+            Assert.Equal(Path.Combine(folder, "p1b.dxf"), parts[0].BackFaceDxfFilePath);
+            Assert.Equal("p1b.mcam", parts[0].BackFaceMastercamFileName);
+            Assert.Equal(FaceType.Back, parts[1].FaceType);
+            Assert.True(parts[1].HasSecondaryOps);
+        }
+    }
+}
