@@ -28,10 +28,10 @@ namespace FENROVAN.Tests
             var definition = new Definition();
             definition.MySettings.FilterLevel = "1";
             var first = Host.NewFolder();
-            WriteDxf(first, "a", "OUTLINE", "DRILL 5MM", "0");
-            WriteDxf(first, "b", "drill 5mm", "POCKET");
+            Dxf.Write(first, "a", Dxf.Line("OUTLINE", 0, 0, 100, 0), Dxf.Line("DRILL 5MM", 0, 1, 100, 1), Dxf.Line("0", 0, 2, 100, 2));
+            Dxf.Write(first, "b", Dxf.Line("drill 5mm", 0, 0, 100, 0), Dxf.Line("POCKET", 0, 1, 100, 1));
             var second = Host.NewFolder();
-            WriteDxf(second, "c", "ENGRAVE", "OUTLINE");
+            Dxf.Write(second, "c", Dxf.Line("ENGRAVE", 0, 0, 100, 0), Dxf.Line("OUTLINE", 0, 1, 100, 1));
             var levelFile = Path.Combine(Host.NewFolder(), "Cabinets.xml");
 
             var written = LevelManager.Instance.LevelScan(false, new StrategyLevels(first, Directory.GetFiles(first, "*.dxf"), levelFile, definition));
@@ -68,18 +68,6 @@ namespace FENROVAN.Tests
             var notAList = Path.Combine(Host.NewFolder(), "strategy.xml");
             File.WriteAllText(notAList, "<STRATEGY><LEVEL>x</LEVEL></STRATEGY>");
             Assert.Null(LevelManager.Deserialize(notAList));
-        }
-
-        /// <summary>A DXF with one line on each of the given layers.</summary>
-        private static void WriteDxf(string folder, string name, params string[] layers)
-        {
-            var dxf = new StringBuilder("0\nSECTION\n2\nENTITIES\n");
-            for (var i = 0; i < layers.Length; i++)
-            {
-                dxf.Append($"0\nLINE\n8\n{layers[i]}\n10\n0\n20\n{i}\n30\n0\n11\n100\n21\n{i}\n31\n0\n");
-            }
-            dxf.Append("0\nENDSEC\n0\nEOF\n");
-            File.WriteAllText(Path.Combine(folder, name + ".dxf"), dxf.ToString());
         }
     }
 }

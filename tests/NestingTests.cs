@@ -74,7 +74,7 @@ namespace FENROVAN.Tests
             dataSet.Tables.Add(DataTableManager.Instance.CreatePartsTable(dataSet.Tables[0], null));
             dataSet.Relations.Add(new DataRelation(DataTableManager.DataRelationshipByMaterialName,
                 dataSet.Tables[0].Columns["MaterialId"], dataSet.Tables[1].Columns["MaterialId"]));
-            var files = parts.Select(p => WriteRectangle(folder, p.Name, p.Length, p.Width)).ToArray();
+            var files = parts.Select(p => Dxf.Write(folder, p.Name, Dxf.Rectangle("OUTLINE", p.Length, p.Width))).ToArray();
             DataTableManager.Instance.AddPartsToPartsTables(dataSet, "Birch Ply", files, "0");
             dataSet.Tables[0].Rows[0]["Length"] = "2440";
             dataSet.Tables[0].Rows[0]["Width"] = "1220";
@@ -95,21 +95,6 @@ namespace FENROVAN.Tests
                 }
             }
             return (batch, definition);
-        }
-
-        private static string WriteRectangle(string folder, string name, double length, double width)
-        {
-            var dxf = new StringBuilder("0\nSECTION\n2\nENTITIES\n");
-            var corners = new[] { (0.0, 0.0), (length, 0.0), (length, width), (0.0, width), (0.0, 0.0) };
-            for (var i = 0; i < 4; i++)
-            {
-                dxf.Append(string.Format(CultureInfo.InvariantCulture, "0\nLINE\n8\nOUTLINE\n10\n{0}\n20\n{1}\n30\n0\n11\n{2}\n21\n{3}\n31\n0\n",
-                    corners[i].Item1, corners[i].Item2, corners[i + 1].Item1, corners[i + 1].Item2));
-            }
-            dxf.Append("0\nENDSEC\n0\nEOF\n");
-            var path = Path.Combine(folder, name + ".dxf");
-            File.WriteAllText(path, dxf.ToString());
-            return path;
         }
     }
 }

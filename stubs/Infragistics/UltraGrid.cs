@@ -16,7 +16,7 @@ namespace Infragistics.Win.UltraWinGrid
     public class UltraGrid : UserControl, ISupportInitialize
     {
         private readonly Label caption = new Label { Dock = DockStyle.Top, Height = 20, Visible = false, TextAlign = ContentAlignment.MiddleLeft };
-        private readonly SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+        private readonly Splitter splitter = new Splitter { Dock = DockStyle.Top, Visible = false };
         private readonly GridView[] views;
         private readonly BindingSource[] sources = new BindingSource[2];
         private object dataSource;
@@ -36,10 +36,10 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGrid()
         {
             views = new[] { new GridView(this), new GridView(this) };
-            split.Panel1.Controls.Add(views[0]);
-            split.Panel2.Controls.Add(views[1]);
-            split.Panel2Collapsed = true;
-            Controls.Add(split);
+            views[1].Visible = false;
+            Controls.Add(views[1]);
+            Controls.Add(splitter);
+            Controls.Add(views[0]);
             Controls.Add(caption);
             Rows = new RowsCollection(this);
             foreach (var view in views)
@@ -200,12 +200,12 @@ namespace Infragistics.Win.UltraWinGrid
 
         public void BeginUpdate()
         {
-            split.SuspendLayout();
+            SuspendLayout();
         }
 
         public void EndUpdate()
         {
-            split.ResumeLayout();
+            ResumeLayout();
         }
 
         /// <summary>The layout is rebuilt on every binding, so there is nothing to reset.</summary>
@@ -427,7 +427,8 @@ namespace Infragistics.Win.UltraWinGrid
                 relation = table.ChildRelations.Count > 0 ? table.ChildRelations[0] : null;
             }
 
-            split.Panel2Collapsed = relation == null;
+            views[0].Dock = relation == null ? DockStyle.Fill : DockStyle.Top;
+            views[1].Visible = splitter.Visible = relation != null;
             if (table == null)
             {
                 return;
@@ -439,7 +440,7 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 sources[1] = new BindingSource { DataSource = sources[0], DataMember = relation.RelationName };
                 AddBand(1, relation.ChildTable);
-                split.SplitterDistance = Math.Max(split.Panel1MinSize, split.Height / 2);
+                views[0].Height = Math.Max(60, (ClientSize.Height - caption.Height) / 2);
             }
 
             try

@@ -25,6 +25,16 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal UltraGridBand Band { get; set; }
 
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (!ContainsFocus)
+            {
+                Focus();
+            }
+
+            base.OnMouseDown(e);
+        }
+
         /// <summary>Delete on selected rows deletes them through the grid (events and prompt).</summary>
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
