@@ -1,8 +1,6 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Text;
 using System.Xml;
 using FENROVAN.AT;
 using FENROVAN.Code;
@@ -32,7 +30,7 @@ namespace FENROVAN.Tests
         [InlineData(Globals.CabinetProduct.Mastercam, Globals.AutomatedTestIntermediateMastercamFile)]
         public void PlayBack_machines_the_recorded_job_and_dumps_the_files_it_produced(Globals.CabinetProduct product, string atfFile)
         {
-            RecordJob(Host.NewFolder(), product, atfFile, "OUTSIDE");
+            RecordJob(Host.NewFolder(), product, atfFile);
 
             Assert.Equal(MCamReturn.NoErrors, PlayBack(product));
 
@@ -51,7 +49,7 @@ namespace FENROVAN.Tests
         [Fact]
         public void PlayBack_fails_without_a_dump_when_the_strategy_level_has_no_library_operation()
         {
-            RecordJob(Host.NewFolder(), Globals.CabinetProduct.Kcdw, Globals.AutomatedTestIntermediateFile, "OUTSIDE", 99);
+            RecordJob(Host.NewFolder(), Globals.CabinetProduct.Kcdw, Globals.AutomatedTestIntermediateFile, 99);
 
             Assert.NotEqual(MCamReturn.NoErrors, PlayBack(Globals.CabinetProduct.Kcdw));
             Assert.False(File.Exists(DumpFile));
@@ -76,16 +74,9 @@ namespace FENROVAN.Tests
         /// level OUTSIDE), the definition, an operations library with one contour, a strategy mapping the level to
         /// operation opId (the library's contour when null), a machine definition, and the ATF file pointing at them.
         /// </summary>
-        private static void RecordJob(string folder, Globals.CabinetProduct product, string atfFile, string level, int? opId = null)
+        private static void RecordJob(string folder, Globals.CabinetProduct product, string atfFile, int? opId = null)
         {
-            var dxf = new StringBuilder("0\nSECTION\n2\nENTITIES\n");
-            var corners = new[] { (0.0, 0.0), (20.0, 0.0), (20.0, 10.0), (0.0, 10.0), (0.0, 0.0) };
-            for (var i = 0; i < 4; i++)
-            {
-                dxf.Append(string.Format(CultureInfo.InvariantCulture, "0\nLINE\n8\n{0}\n10\n{1}\n20\n{2}\n30\n0\n11\n{3}\n21\n{4}\n31\n0\n",
-                    level, corners[i].Item1, corners[i].Item2, corners[i + 1].Item1, corners[i + 1].Item2));
-            }
-            File.WriteAllText(Path.Combine(folder, "shelf.dxf"), dxf.Append("0\nENDSEC\n0\nEOF\n").ToString());
+            Dxf.Write(folder, "shelf", Dxf.Rectangle("OUTSIDE", 20, 10));
             var cutlist = Path.Combine(folder, "cutlist.txt");
             var drawing = product == Globals.CabinetProduct.Mastercam ? Path.Combine(folder, "shelf.dxf") : "shelf.dxf";
             File.WriteAllText(cutlist, drawing + ",shelf,10,20,0.75,Oak,1,1,0,0,F\n");
@@ -104,7 +95,7 @@ namespace FENROVAN.Tests
             FileManager.New();
 
             var strategy = new Strategy { OperationsFile = operations, LevelScanFile = Path.Combine(folder, "levels.xml"), StrategyFile = Path.Combine(folder, "strategy.xml") };
-            strategy.AddLevel(level);
+            strategy.AddLevel("OUTSIDE");
             strategy.AddOperation(opId ?? contour.GetOperationID());
             using (var writer = XmlWriter.Create(strategy.StrategyFile))
             {
@@ -116,7 +107,7 @@ namespace FENROVAN.Tests
             File.WriteAllLines(Path.Combine(SettingsManager.TempDirectory, atfFile), new[]
             {
                 definitionFile, cutlist, Path.Combine(folder, "strategy.xml"), machine, operations,
-                Path.Combine(MastercamSettings.SharedNestingFolder, "NESTING.DEFX"), Path.Combine(folder, "levels.xml")
+                Path.Combine(SettingsManager.SharedDirectory, Globals.PathNestingDefx), Path.Combine(folder, "levels.xml")
             });
         }
     }

@@ -842,7 +842,7 @@ namespace FENROVAN.Code.Managers
             return materialTable;
         }
 
-        private bool IsOperationTypeSupportedAtThisTime(OperationType operationType)
+        internal bool IsOperationTypeSupportedAtThisTime(OperationType operationType)
         {
             switch (operationType)
             {

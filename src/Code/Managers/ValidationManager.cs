@@ -135,22 +135,7 @@ namespace FENROVAN.Code.Managers
         /// </summary>
         public bool IsOperationTypeSupported(OperationType operationType)
         {
-            switch (operationType)
-            {
-                case OperationType.Contour:
-                case OperationType.Drill:
-                case OperationType.Pocket:
-                case OperationType.CircleMill:
-                case OperationType.ThreadMill:
-                case OperationType.Slot:
-                case OperationType.HelixBore:
-                case OperationType.BlockDrill:
-                case OperationType.OnionSkinning:
-                case OperationType.Engrave:
-                    return true;
-                default:
-                    return false;
-            }
+            return DataTableManager.Instance.IsOperationTypeSupportedAtThisTime(operationType);
         }
 
         private static string NewText(BeforeCellUpdateEventArgs e)
