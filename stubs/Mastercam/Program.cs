@@ -50,6 +50,11 @@ namespace Mastercam
             {
                 Console.Error.WriteLine("Cannot open " + args[1]);
             }
+            else if (args.Length > 1 && args[1].EndsWith(".dxf", StringComparison.OrdinalIgnoreCase))
+            {
+                // An imported DXF is saved as a drawing beside it first, as a user does before machining it.
+                FileManager.Save();
+            }
             var result = (MCamReturn)addIn.GetType().GetMethod(command, new[] { typeof(int) }).Invoke(addIn, new object[] { 0 });
             Console.WriteLine(result);
             return result == MCamReturn.NoErrors ? 0 : 1;

@@ -1,0 +1,34 @@
+using System.Linq;
+using System.Windows.Forms;
+using FENROVAN.Code;
+using FENROVAN.Code.Managers;
+using FENROVAN.UI;
+using Xunit;
+
+namespace FENROVAN.Tests
+{
+    public class FormTests
+    {
+        [Fact]
+        public void Every_screen_loads_its_layout_and_texts()
+        {
+            _ = Host.SharedFolder;
+            ATFService.Instance.AutomatedTestingEnabled = true;
+            MasterDefinitionManager.Instance.Commit("KCDw");
+            var definition = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
+            Form[] forms =
+            {
+                new ConfigurationView(), new JobInfoView(definition), new LevelScanView(), new MainView("KCDw", definition),
+                new MastercamView(definition), new NestingOptionsView(definition), new OptionsView(definition),
+                new SingleFileView(definition), new StrategyExplorerView(definition), new frmAbout()
+            };
+            foreach (var form in forms)
+            {
+                Assert.False(string.IsNullOrEmpty(form.Text), form.Name);
+                Assert.True(form.ClientSize.Width > 100 && form.ClientSize.Height > 100, form.Name);
+                Assert.All(form.Controls.OfType<Button>(), b => Assert.False(string.IsNullOrEmpty(b.Text), form.Name + "." + b.Name));
+                form.Dispose();
+            }
+        }
+    }
+}
