@@ -105,6 +105,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
 
             var found = items.FindIndex(i => i.Value == text);
+            found = found >= 0 ? found : items.FindIndex(i => string.Equals(i.Value, text, StringComparison.OrdinalIgnoreCase));
             value = found < 0 ? null : items[found].Key;
             return found >= 0;
         }

@@ -406,6 +406,8 @@ namespace Infragistics.Win.UltraWinGrid
             if (sources[0] != null)
             {
                 sources[0].ListChanged -= OnRootListChanged;
+                sources[1]?.Dispose();
+                sources[0].Dispose();
             }
 
             sources[0] = sources[1] = null;
@@ -614,7 +616,9 @@ namespace Infragistics.Win.UltraWinGrid
             };
             view.CellValidating += (s, e) =>
             {
-                if (quiet > 0 || BeforeCellDeactivate == null)
+                // An edit accepted just now is written first; the deactivation it ends is not offered for cancel.
+                var pending = pendingUpdate;
+                if (quiet > 0 || BeforeCellDeactivate == null || (pending != null && pending.SameAs(CellAt(view, e.ColumnIndex, e.RowIndex))))
                 {
                     return;
                 }
@@ -672,8 +676,13 @@ namespace Infragistics.Win.UltraWinGrid
                     MoveTo(view, e.ColumnIndex, e.RowIndex);
                 }
 
+                // Raised once the click is over: the handlers may rebind the grid.
                 activeView = view;
-                Raise(ClickCellButton, ActiveCell);
+                var clicked = ActiveCell;
+                if (clicked != null)
+                {
+                    Defer(() => ClickCellButton?.Invoke(this, new CellEventArgs(clicked)));
+                }
             };
         }
     }
