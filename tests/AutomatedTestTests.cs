@@ -55,6 +55,28 @@ namespace FENROVAN.Tests
             Assert.False(File.Exists(DumpFile));
         }
 
+        [Fact]
+        public void PlayBack_of_two_materials_with_posting_writes_each_material_its_drawings_nc_nest_list_report_and_secondary_machining()
+        {
+            var folder = Host.NewFolder();
+            Dxf.Write(folder, "DOOR1F", Dxf.Rectangle("OUTSIDE", 30, 20));
+            Dxf.Write(folder, "DOOR1B", Dxf.Rectangle("OUTSIDE", 30, 20));
+            RecordJob(folder, Globals.CabinetProduct.Kcdw, Globals.AutomatedTestIntermediateFile, null, "1",
+                "DOOR1F.dxf,door,20,30,0.75,Birch,1,1,0,0,F", "DOOR1B.dxf,door back,20,30,0.75,Birch,1,1,0,0,B");
+
+            Assert.Equal(MCamReturn.NoErrors, PlayBack(Globals.CabinetProduct.Kcdw));
+
+            foreach (var (material, part) in new[] { ("Oak", "shelf"), ("Birch", "DOOR1F") })
+            {
+                var output = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, material);
+                Assert.True(File.Exists(Path.Combine(output, part + ".mcam")), part);
+                Assert.NotEmpty(Directory.GetFiles(output, "*.nc"));
+                Assert.True(File.Exists(Path.Combine(output, "Nestlist.ini")), material);
+                Assert.True(File.Exists(Path.Combine(output, material + ".xml")), material);
+            }
+            Assert.Contains("DOOR1B", File.ReadAllText(Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, "Birch", "MachiningRequired.txt")), System.StringComparison.OrdinalIgnoreCase);
+        }
+
         private static MCamReturn PlayBack(Globals.CabinetProduct product)
         {
             var frontEnd = new CMainFrontEnd();
@@ -74,15 +96,16 @@ namespace FENROVAN.Tests
         /// level OUTSIDE), the definition, an operations library with one contour, a strategy mapping the level to
         /// operation opId (the library's contour when null), a machine definition, and the ATF file pointing at them.
         /// </summary>
-        private static void RecordJob(string folder, Globals.CabinetProduct product, string atfFile, int? opId = null)
+        private static void RecordJob(string folder, Globals.CabinetProduct product, string atfFile, int? opId = null, string postAllFiles = "0", params string[] moreParts)
         {
             Dxf.Write(folder, "shelf", Dxf.Rectangle("OUTSIDE", 20, 10));
             var cutlist = Path.Combine(folder, "cutlist.txt");
             var drawing = product == Globals.CabinetProduct.Mastercam ? Path.Combine(folder, "shelf.dxf") : "shelf.dxf";
-            File.WriteAllText(cutlist, drawing + ",shelf,10,20,0.75,Oak,1,1,0,0,F\n");
+            File.WriteAllLines(cutlist, new[] { drawing + ",shelf,10,20,0.75,Oak,1,1,0,0,F" }.Concat(moreParts));
 
             var definition = new Definition { Product = product };
             definition.MySettings.UseGeometryDepths = "0";
+            definition.MySettings.PostAllFiles = postAllFiles;
             var definitionFile = Path.Combine(folder, "definition.xml");
             DefinitionManager.Commit(definitionFile, definition);
 
