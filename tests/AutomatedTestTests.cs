@@ -70,7 +70,8 @@ namespace FENROVAN.Tests
             {
                 var output = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, material);
                 Assert.True(File.Exists(Path.Combine(output, part + ".mcam")), part);
-                Assert.NotEmpty(Directory.GetFiles(output, "*.nc"));
+                Assert.True(File.Exists(Path.Combine(output, part + ".nc")), part);
+                Assert.True(File.Exists(Path.Combine(output, material + ".nc")), material);
                 Assert.True(File.Exists(Path.Combine(output, "Nestlist.ini")), material);
                 Assert.True(File.Exists(Path.Combine(output, material + ".xml")), material);
             }

@@ -7,11 +7,9 @@ using System.Linq;
 using System.Xml;
 using FENROVAN.ResourceStrings;
 using Mastercam.App.Types;
-using Mastercam.Database;
 using Mastercam.IO;
 using Mastercam.IO.Types;
 using Mastercam.Nesting;
-using Mastercam.Operations;
 
 namespace FENROVAN.Code.Managers
 {
@@ -75,14 +73,9 @@ namespace FENROVAN.Code.Managers
                     ReportManager.CommitAdditionalOperationsReport(batch, definition.Product, material.AdditionalOperationsFilePath, additional);
                 }
 
-                if (settings.DoNotPostNestedDrawing != "1" && File.Exists(material.NestedMastercamDrawingFilePath))
+                if (settings.DoNotPostNestedDrawing != "1" && FileManager.Open(material.NestedMastercamDrawingFilePath))
                 {
-                    FileManager.Open(material.NestedMastercamDrawingFilePath);
-                    var operations = SearchManager.GetOperations(true);
-                    if (operations != null && operations.Any())
-                    {
-                        OperationsManager.PostOperations(operations, material.SafePath, false, true, false);
-                    }
+                    NCIManager.Instance.CreateNci(null, material.SafePath);
                 }
             }
             return MCamReturn.NoErrors;
