@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace FENROVAN.Tests
@@ -57,6 +58,31 @@ namespace FENROVAN.Tests
             Assert.Equal("p1b.mcam", parts[0].BackFaceMastercamFileName);
             Assert.Equal(FaceType.Back, parts[1].FaceType);
             Assert.True(parts[1].HasSecondaryOps);
+        }
+
+        [Fact]
+        public void A_mastercam_job_saved_as_a_cutlist_opens_again_with_its_material_and_drawings()
+        {
+            var folder = Host.NewFolder();
+            var definition = new Definition { Product = Globals.CabinetProduct.Mastercam };
+            CutlistManager.Instance.Reset();
+            var data = DataTableManager.Instance.DataSource(definition);
+            DataTableManager.Instance.AddNewMaterialToMaterialTable(data, definition);
+            var material = data.Tables["MaterialTable"].Rows[0]["Material"].ToString();
+            var door = Dxf.Write(folder, "door", Dxf.Rectangle("OUTLINE", 30, 20));
+            DataTableManager.Instance.AddPartsToPartsTables(data, material, new[] { door }, "1");
+            var file = Path.Combine(folder, "job.txt");
+            using (var grid = new UltraGrid { DataSource = data })
+            {
+                Assert.True(CutlistManager.Instance.CreateMastercamCutlist(grid, file));
+            }
+
+            Parse(Globals.CabinetProduct.Mastercam, folder, File.ReadAllLines(file));
+            var part = CutlistManager.Instance.PartsList.Single();
+            Assert.Equal(door, part.PrimaryDxf);
+            Assert.Equal(material, part.Material);
+            Assert.True(part.AllowRotate);
+            Assert.Equal(new[] { material }, CutlistManager.Instance.MaterialList.ToArray());
         }
     }
 }
