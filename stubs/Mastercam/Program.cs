@@ -100,7 +100,13 @@ namespace Mastercam
                 symlink(alias[1], Path.Combine(shared, alias[0]));
             }
             Directory.CreateDirectory(user);
-            Directory.CreateDirectory(install);
+            // The installed add-ins live in the install folder's chooks\atp, where the add-in's About box lists them.
+            var addIns = Path.Combine(install, "chooks", "atp");
+            Directory.CreateDirectory(addIns);
+            if (AddIn() != null)
+            {
+                File.Copy(AddIn().Location, Path.Combine(addIns, "FENROVAN.dll"), true);
+            }
             foreach (var defaults in new[] { "NESTING.DEFX", "NESTING_MM.DEFX" }.Select(f => Path.Combine(shared, "nesting", f)).Where(f => !File.Exists(f)))
             {
                 new NestingFile(defaults).Commit();
