@@ -958,7 +958,7 @@ namespace FENROVAN.Code.Managers
             var regex = new System.Text.RegularExpressions.Regex(@"^[a-zA-Z]:\\(?:[^\\/:*?""<>|\r\n]+\\)*[^\\/:*?""<>|\r\n]*$");
 
             var folder = MastercamSettings.SharedStrategiesFolder;
-            var matchStrategyFolder = regex.IsMatch(folder);
+            var matchStrategyFolder = regex.IsMatch(folder) || Path.DirectorySeparatorChar == '/' && Path.IsPathRooted(folder);
             if (matchStrategyFolder == false)
             {
                 throw new Exception(ApplicationStrings.InvalidStrategyPathsMessage);
