@@ -1,13 +1,17 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using System.Xml;
+using System.Xml.Linq;
 using FENROVAN.AT;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
+using FENROVAN.UI;
+using Infragistics.Win.UltraWinGrid;
 using Mastercam.App.Types;
 using Mastercam.IO;
-using Mastercam.Operations;
 using Xunit;
 
 namespace FENROVAN.Tests
@@ -19,6 +23,10 @@ namespace FENROVAN.Tests
     public class AutomatedTestTests
     {
         private static readonly string DumpFile = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestingDumpFile);
+
+        // The host's seeded operations library (its first operation is an outside contour) and machine definition.
+        private static readonly string Library = Path.Combine(MastercamSettings.SharedRouterFolder, "Ops", "Router operations.mcam-operations");
+        private static readonly string Machine = Path.Combine(MastercamSettings.SharedRouterPostsFolder, "ROUTER DEFAULT.mcam-rmd");
 
         public AutomatedTestTests()
         {
@@ -71,11 +79,50 @@ namespace FENROVAN.Tests
                 var output = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, material);
                 Assert.True(File.Exists(Path.Combine(output, part + ".mcam")), part);
                 Assert.True(File.Exists(Path.Combine(output, part + ".nc")), part);
-                Assert.True(File.Exists(Path.Combine(output, material + ".nc")), material);
                 Assert.True(File.Exists(Path.Combine(output, "Nestlist.ini")), material);
-                Assert.True(File.Exists(Path.Combine(output, material + ".xml")), material);
+                var report = XDocument.Load(Path.Combine(output, material + ".xml"));
+                Assert.Equal(report.Descendants("SHEET-IMAGE").Select(e => e.Value), Directory.GetFiles(output, "*Sheet*.bmp"));
+                Assert.All(report.Descendants("SHEET-NC-FILE"), e => Assert.True(File.Exists(e.Value), e.Value));
             }
-            Assert.Contains("DOOR1B", File.ReadAllText(Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, "Birch", "MachiningRequired.txt")), System.StringComparison.OrdinalIgnoreCase);
+            var required = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, "Birch", "MachiningRequired.txt");
+            Assert.Contains("DOOR1B", File.ReadAllText(required), System.StringComparison.OrdinalIgnoreCase);
+            Assert.Equal(required, UtilityService.Instance.SanitizeFilePath(required));
+        }
+
+        [Fact]
+        public void Mastercam_mode_recording_keeps_the_job_in_the_configuration_the_master_names_and_plays_it_back()
+        {
+            var folder = Host.NewFolder();
+            RecordJob(folder, Globals.CabinetProduct.Mastercam, Globals.AutomatedTestIntermediateMastercamFile);
+            File.Delete(Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestIntermediateMastercamFile));
+            // An earlier Run chose the Mastercam configuration, took drawings from the job's folder (where the job's output
+            // goes, beside its drawings) and set the options to the flat drawing.
+            var mastercam = Path.Combine(MastercamSettings.SharedDefinitionsFolder, "Mastercam.xml");
+            var earlier = DefinitionManager.Read(mastercam);
+            earlier.MySettings.LastSelectedActiveDirectory = folder;
+            earlier.MySettings.UseGeometryDepths = "0";
+            DefinitionManager.Commit(mastercam, earlier);
+            MasterDefinitionManager.Instance.Commit("Mastercam");
+            // This command runs in a new process, whose MasterDefinitionManager is made anew.
+            typeof(SingletonBehaviour<MasterDefinitionManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+
+            Host.WhenShown<MastercamView>(view =>
+            {
+                // As Open cutlist does once the file is chosen, then the strategy, machine and output folder boxes.
+                var definition = new Definition { Product = Globals.CabinetProduct.Mastercam };
+                definition.MySettings.Cutlist = Path.Combine(folder, "cutlist.txt");
+                Assert.True(CutlistManager.Instance.ParseCutlist(definition));
+                ((UltraGrid)view.Controls.Find("grdFilesList", true)[0]).DataSource = DataTableManager.Instance.CustomDataSource(definition);
+                ((TextBox)view.Controls.Find("txtActiveStrategy", true)[0]).SetFilePathTextEx(Path.Combine(folder, "strategy.xml"));
+                ((TextBox)view.Controls.Find("txtMachineDef", true)[0]).SetFilePathTextEx(Machine);
+                ((TextBox)view.Controls.Find("txtOutputFolder", true)[0]).SetFilePathTextEx(folder);
+                ((Button)view.Controls.Find("cmdOK", true)[0]).PerformClick();
+            });
+            Assert.Equal(MCamReturn.NoErrors, new CMainFrontEnd().RunMastercamAutomatedTestRecord(0));
+
+            Assert.Equal(Path.Combine(folder, "strategy.xml"), DefinitionManager.Read(mastercam).MySettings.StrategyPath);
+            Assert.True(File.Exists(Path.Combine(folder, "Oak", "shelf.mcam")));
+            Assert.Equal(MCamReturn.NoErrors, PlayBack(Globals.CabinetProduct.Mastercam));
         }
 
         private static MCamReturn PlayBack(Globals.CabinetProduct product)
@@ -94,8 +141,8 @@ namespace FENROVAN.Tests
 
         /// <summary>
         /// Writes what the record commands write: a one-part cutlist (material Oak, 20 x 10 part "shelf" outlined on
-        /// level OUTSIDE), the definition, an operations library with one contour, a strategy mapping the level to
-        /// operation opId (the library's contour when null), a machine definition, and the ATF file pointing at them.
+        /// level OUTSIDE), the definition, a strategy mapping the level to operation opId (the seeded library's contour
+        /// when null), and the ATF file pointing at them and at the host's seeded library and machine definition.
         /// </summary>
         private static void RecordJob(string folder, Globals.CabinetProduct product, string atfFile, int? opId = null, string postAllFiles = "0", params string[] moreParts)
         {
@@ -110,27 +157,16 @@ namespace FENROVAN.Tests
             var definitionFile = Path.Combine(folder, "definition.xml");
             DefinitionManager.Commit(definitionFile, definition);
 
-            FileManager.New();
-            var contour = new ContourOperation { Name = "Outside", FeedRate = 200, SpindleSpeed = 18000 };
-            contour.Linking.Depth = -0.8;
-            contour.Commit();
-            var operations = Path.Combine(folder, "library.mcam-operations");
-            Assert.True(FileManager.SaveAs(operations));
-            FileManager.New();
-
-            var strategy = new Strategy { OperationsFile = operations, LevelScanFile = Path.Combine(folder, "levels.xml"), StrategyFile = Path.Combine(folder, "strategy.xml") };
+            var strategy = new Strategy { OperationsFile = Library, LevelScanFile = Path.Combine(folder, "levels.xml"), StrategyFile = Path.Combine(folder, "strategy.xml") };
             strategy.AddLevel("OUTSIDE");
-            strategy.AddOperation(opId ?? contour.GetOperationID());
+            strategy.AddOperation(opId ?? 1);
             using (var writer = XmlWriter.Create(strategy.StrategyFile))
             {
                 new DataContractSerializer(typeof(Strategy)).WriteObject(writer, strategy);
             }
-            var machine = Path.Combine(folder, "ROUTER DEFAULT.mcam-rmd");
-            File.WriteAllText(machine, "router");
-
             File.WriteAllLines(Path.Combine(SettingsManager.TempDirectory, atfFile), new[]
             {
-                definitionFile, cutlist, Path.Combine(folder, "strategy.xml"), machine, operations,
+                definitionFile, cutlist, Path.Combine(folder, "strategy.xml"), Machine, Library,
                 Path.Combine(SettingsManager.SharedDirectory, Globals.PathNestingDefx), Path.Combine(folder, "levels.xml")
             });
         }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,6 +29,31 @@ namespace FENROVAN.Tests
             var folder = Path.Combine(Path.GetTempPath(), "fenrovan-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
+        }
+
+        /// <summary>
+        /// Once a command shows its T, does there what a user does; closes the message boxes shown until T is gone.
+        /// </summary>
+        public static void WhenShown<T>(Action<T> use) where T : Form
+        {
+            var used = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var forms = Application.OpenForms.Cast<Form>().ToList();
+                forms.Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+                var view = forms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (view != null && !used)
+                {
+                    used = true;
+                    view.BeginInvoke(use, view);
+                }
+                else if (used && !forms.OfType<T>().Any())
+                {
+                    timer.Dispose();
+                }
+            };
+            timer.Start();
         }
     }
 }

@@ -48,6 +48,7 @@ namespace FENROVAN.Tests
             var sheets = XDocument.Load(material.ReportFilePath).Descendants("SHEET").ToList();
             Assert.Single(sheets);
             Assert.Equal(new[] { "1" }, sheets[0].Descendants("PART-ID").Select(e => e.Value).Distinct());
+            Assert.Equal("2", sheets[0].Descendants("PART").Single(p => p.Element("PART-ID").Value == "1").Element("PART-NESTED").Value);
         }
 
         [Fact]

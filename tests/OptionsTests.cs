@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
 using FENROVAN.UI;
+using Mastercam.App.Types;
 using Mastercam.IO;
 using Mastercam.Nesting;
 using Xunit;
@@ -39,17 +40,26 @@ namespace FENROVAN.Tests
         }
 
         [Fact]
-        public void The_nesting_options_screen_writes_the_nesting_parameters_file()
+        public void RunNestingOptions_writes_the_nesting_parameters_file_and_keeps_the_two_boxes_in_the_active_configuration()
         {
-            using (var view = new NestingOptionsView(definition))
+            definition.MySettings.NestParts = "0";
+            definition.MySettings.SaveToFile = "0";
+            DefinitionManager.Commit(MasterDefinitionManager.Instance.FullPath, definition);
+
+            Host.WhenShown<NestingOptionsView>(view =>
             {
-                view.Show();
                 Find<TextBox>(view, "txtPartpartdistance").Text = "0.37";
+                Find<CheckBox>(view, "chkNestToolpaths").Checked = true;
+                Find<CheckBox>(view, "chkSaveToDefaults").Checked = true;
                 Find<Button>(view, "cmdOK").PerformClick();
-            }
+            });
+            Assert.Equal(MCamReturn.NoErrors, new CMainFrontEnd().RunNestingOptions(0));
 
             var file = new NestingFile(Path.Combine(SettingsManager.SharedDirectory, Globals.PathNestingDefx));
             Assert.Equal(0.37, file.Params.PartToPartDistance.Data);
+            var saved = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
+            Assert.Equal("1", saved.MySettings.NestParts);
+            Assert.Equal("1", saved.MySettings.SaveToFile);
         }
 
         private static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];

@@ -107,6 +107,7 @@ namespace FENROVAN.UI
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
+            this.KeyPreview = true;
             this.Name = "ConfigurationView";
             this.ShowInTaskbar = false;
             this.Tag = "128";

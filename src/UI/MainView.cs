@@ -569,6 +569,7 @@ namespace FENROVAN.UI
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cmdClose;
             this.Controls.Add(this.toolStripContainerMain);
+            this.KeyPreview = true;
             this.Name = "MainView";
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;

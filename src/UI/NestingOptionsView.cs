@@ -373,6 +373,7 @@ namespace FENROVAN.UI
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
+        this.KeyPreview = true;
         this.Name = "NestingOptionsView";
         this.ShowInTaskbar = false;
         this.Tag = "150";

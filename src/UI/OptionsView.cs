@@ -433,6 +433,7 @@ namespace FENROVAN.UI
 		    this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 		    this.MaximizeBox = false;
 		    this.MinimizeBox = false;
+		    this.KeyPreview = true;
 		    this.Name = "OptionsView";
 		    this.ShowInTaskbar = false;
 		    this.Tag = "121";
@@ -476,6 +477,7 @@ namespace FENROVAN.UI
 				chkFilterLevel0.Checked = Definition.MySettings.FilterLevel == "1";
 				chkCombineViews.Checked = Definition.MySettings.CombineViews == "1";
 				chkIgnoreBlanked.Checked = Definition.MySettings.IgnoreBlanked == "1";
+				chkWCS.Checked = Definition.MySettings.UseWcs == "1";
 				chkPostAllFiles.Checked = Definition.MySettings.PostAllFiles == "1";
 				KeepDrawingOpenAtEndOfProcess.Checked = Definition.MySettings.KeepDrawingOpenAtEndOfProcess == "1";
 				DoNotPostNestedDrawing.Checked = Definition.MySettings.DoNotPostNestedDrawing == "1";
@@ -594,6 +596,7 @@ namespace FENROVAN.UI
 				Definition.MySettings.FilterLevel = chkFilterLevel0.Checked ? "1" : "0";
 				Definition.MySettings.CombineViews = chkCombineViews.Checked ? "1" : "0";
 				Definition.MySettings.IgnoreBlanked = chkIgnoreBlanked.Checked ? "1" : "0";
+				Definition.MySettings.UseWcs = chkWCS.Checked ? "1" : "0";
 				Definition.MySettings.PostAllFiles = chkPostAllFiles.Checked ? "1" : "0";
 				Definition.MySettings.KeepDrawingOpenAtEndOfProcess = KeepDrawingOpenAtEndOfProcess.Checked ? "1":"0";
 				Definition.MySettings.DoNotPostNestedDrawing = DoNotPostNestedDrawing.Checked ? "1":"0";

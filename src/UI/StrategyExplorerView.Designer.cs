@@ -591,6 +591,7 @@ namespace FENROVAN.UI
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
+            this.KeyPreview = true;
             this.Name = "StrategyExplorerView";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;

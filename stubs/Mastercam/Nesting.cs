@@ -210,11 +210,11 @@ namespace Mastercam.Nesting
             {
                 nested.Levels[n] = new Level { Number = n, Name = "Sheet " + n };
             }
-            placed.ForEach(p => Copy(p, nested, drawingPath));
+            placed.ForEach(p => Copy(p, nested, Path.Combine(Path.GetDirectoryName(drawingPath), SheetProgram(name, p.Sheet) + ".nci")));
             DrawingFile.Write(nested, drawingPath);
 
             var safeName = string.Concat(name.Split(Path.GetInvalidFileNameChars().Concat(new[] { '\\', '/' }).ToArray()));
-            var images = Enumerable.Range(1, sheets).Select(n => Path.Combine(FileManager.Local(Text(material, "IMAGEFOLDER")), $"{safeName} Sheet {n}.bmp")).ToList();
+            var images = Enumerable.Range(1, sheets).Select(n => Path.Combine(SettingsManager.SharedDirectory, "nesting", $"{safeName} Sheet {n}.bmp")).ToList();
             images.ForEach(FileManager.WriteBlankBitmap);
 
             var missingPath = FileManager.Local(Text(material, "MISSING"));
@@ -261,9 +261,19 @@ namespace Mastercam.Nesting
         }
 
         /// <summary>
-        /// Copies the part's geometry onto the sheet's level, moved (and turned) to its place, with its operations.
+        /// A sheet's program: its name ("Oak Sheet 1") without brackets, with spaces and what a file name can't hold as
+        /// "_", the name the add-in's report gives the sheet's NC file.
         /// </summary>
-        private static void Copy(Placed placed, Drawing nested, string drawingPath)
+        private static string SheetProgram(string name, int sheet)
+        {
+            return string.Concat($"{name} Sheet {sheet}".Where(c => c != '(' && c != ')').Select(c => " \\<:/>*\"".IndexOf(c) >= 0 ? '_' : c));
+        }
+
+        /// <summary>
+        /// Copies the part's geometry onto the sheet's level, moved (and turned) to its place, with its operations
+        /// under the sheet's program (nciName).
+        /// </summary>
+        private static void Copy(Placed placed, Drawing nested, string nciName)
         {
             var source = placed.Part.Drawing;
             var extents = source.Entities.SelectMany(g => g.Extents()).DefaultIfEmpty().ToList();
@@ -293,7 +303,7 @@ namespace Mastercam.Nesting
                 {
                     copy.Points.Add(new DrillPoint(move(point.Point), point.Geometry == null ? null : copies[point.Geometry]));
                 }
-                copy.NCIName = Path.ChangeExtension(drawingPath, ".nci");
+                copy.NCIName = nciName;
                 nested.Store(copy);
             }
         }

@@ -63,7 +63,8 @@ namespace Mastercam
         /// <summary>
         /// Writes the host's registry keys (HKCU SharedDir, UserDir and Directory; HKLM Directory) for the shared folder
         /// named by MASTERCAM_SHARED, else ~/MastercamShared, with user and install folders beside it; seeds the shared
-        /// folder with the Shared folder beside this program (files not there yet), creates the folders the add-in
+        /// folder with the Shared folder beside this program (files not there yet: the add-in's shipped data and the
+        /// host's own, its default machine definitions and an operations library), creates the folders the add-in
         /// expects and the nesting defaults. Returns the shared folder.
         /// </summary>
         public static string Install()

@@ -15,6 +15,19 @@ namespace FENROVAN.Code.Managers
         private const string NameElement = "NAME";
         private bool masterExists;
 
+        /// <summary>
+        /// Takes the active configuration from the master file where one exists, so that every
+        /// command knows it, also one that does not go through CMainFrontEnd.Initialize.
+        /// </summary>
+        public MasterDefinitionManager()
+        {
+            FindMasterDefinition();
+            if (masterExists)
+            {
+                Read();
+            }
+        }
+
         public string Name { get; set; }
 
         public string FullPath { get; set; }

@@ -144,8 +144,7 @@ namespace FENROVAN.Code.Managers
                 "QUANTITY=" + (int)Number(material.Quantity),
                 "GRAIN=" + Grain(material.Grain),
                 "DRAWING=" + material.NestedMastercamDrawingFilePath,
-                "MISSING=" + material.MissingOutFilePath,
-                "IMAGEFOLDER=" + material.SafeOutputFolder
+                "MISSING=" + material.MissingOutFilePath
             };
             for (var i = 0; i < parts.Count; i++)
             {

@@ -509,7 +509,7 @@ namespace FENROVAN.Code.Managers
                                                             // Clones are added so that per-sheet changes do not
                                                             // alter the material's own part list.
                                                             Part thisPart = (Part)thisMateriaPart.Clone();
-                                                            thisPart.QuantityOnSheet = count.ToString();
+                                                            thisPart.QuantityOnSheet = part["PART-NESTED"].InnerText;
                                                             nestingSheet.AddPart(thisPart);
                                                         }
                                                     }

@@ -35,8 +35,8 @@ namespace FENROVAN.Code.Managers
         /// </summary>
         public string SanitizeFilePath(string filePath)
         {
-            string fileName = string.Concat(filePath.Split(Path.GetInvalidFileNameChars()));
-            string directoryPath = string.Concat(filePath.Split(Path.GetInvalidPathChars()));
+            string fileName = string.Concat(Path.GetFileName(filePath).Split(Path.GetInvalidFileNameChars()));
+            string directoryPath = string.Concat(Path.GetDirectoryName(filePath).Split(Path.GetInvalidPathChars()));
             string sanitizedFilePath = Path.Combine(directoryPath, fileName);
             return sanitizedFilePath;
         }
@@ -646,6 +646,7 @@ namespace FENROVAN.Code.Managers
             using (var panel = new NestingOptionsView(definition))
             {
                 panel.ShowDialog(parent);
+                DefinitionManager.Commit(MasterDefinitionManager.Instance.FullPath, panel.Definition);
             }
         }
         public Definition UpdateOptions(Control parent, Definition definition)

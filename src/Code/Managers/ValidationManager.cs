@@ -64,7 +64,7 @@ namespace FENROVAN.Code.Managers
         public static bool IsValidQuantityOne(BeforeCellUpdateEventArgs e)
         {
             var ok = double.TryParse(NewText(e), NumberStyles.Any, CultureInfo.CurrentCulture, out var value) && value >= 1;
-            return ok || Refuse(e, ApplicationStrings.ValueGreaterThan1Message);
+            return ok || Refuse(e, ApplicationStrings.ValueMustBeEqualToOrGreaterThan1);
         }
 
         /// <summary>
