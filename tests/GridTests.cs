@@ -47,6 +47,39 @@ namespace FENROVAN.Tests
             }
         }
 
+        [Fact]
+        public void The_mastercam_screen_clears_the_cutlist_and_adds_a_material_again()
+        {
+            _ = Host.SharedFolder;
+            ATFService.Instance.AutomatedTestingEnabled = true;
+            using (var view = new MastercamView(new Definition { Product = Globals.CabinetProduct.Mastercam }))
+            using (var answer = new Timer { Interval = 100 })
+            {
+                view.Show();
+                var tools = All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
+                var grid = All(view).OfType<UltraGrid>().Single();
+                tools.Single(t => t.Name == "btnAddMaterial").PerformClick();
+                // The user moves to the material's last cell, which scrolls the band to the right.
+                var materials = All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Files"));
+                materials.CurrentCell = materials.Rows[0].Cells["Files"];
+                Application.DoEvents();
+
+                // Clear cutlist asks whether to clear the grid; the user answers Yes.
+                answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().SelectMany(All).OfType<Button>()
+                    .FirstOrDefault(b => b.Text == "Yes")?.PerformClick();
+                answer.Start();
+                tools.Single(t => t.Name == "btnClearCutlist").PerformClick();
+                answer.Stop();
+                Application.DoEvents();
+                Assert.Equal(0, grid.Rows.Count);
+
+                tools.Single(t => t.Name == "btnAddMaterial").PerformClick();
+                Application.DoEvents();
+                Assert.True(view.Visible);
+                Assert.Equal(1, grid.Rows.Count);
+            }
+        }
+
         /// <summary>Types the value into the column's first cell as a user does; true when the grid kept it.</summary>
         private static bool Edit(DataGridView band, string column, string value)
         {

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
@@ -78,7 +79,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridOverride Override { get; } = new UltraGridOverride();
 
-        /// <summary>Creates the view's columns from the band's columns (once bound, on each style change).</summary>
+        /// <summary>Creates the view's columns from the band's shown columns (once bound, on each style or hidden
+        /// change). Hidden columns stay out of the view: Mono counts their widths when it scrolls to a cell.</summary>
         internal void BuildColumns()
         {
             if (View == null)
@@ -86,9 +88,9 @@ namespace Infragistics.Win.UltraWinGrid
                 return;
             }
 
-            View.Columns.Clear();
+            View.ClearColumns();
             View.AutoSizeColumnsMode = AutoFit ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-            foreach (var column in Columns.Items)
+            foreach (var column in Columns.Items.Where(c => !c.Hidden))
             {
                 View.Columns.Add(column.CreateViewColumn());
             }
@@ -126,7 +128,7 @@ namespace Infragistics.Win.UltraWinGrid
         public bool Hidden
         {
             get { return hidden; }
-            set { hidden = value; if (Live != null) Live.Visible = !value; }
+            set { hidden = value; if (Band.View?.Band == Band && Band.View.ColumnCount > 0) Band.BuildColumns(); }
         }
 
         /// <summary>Button styles become a button column, list styles a drop-down list of the ValueList.</summary>

@@ -297,6 +297,8 @@ namespace Infragistics.Win.UltraWinGrid
                     return cell.Value;
                 }
 
+                // A text the column's type can't hold throws here, before BeforeCellUpdate (the view's DataError).
+                var parsed = known ? parse() : null;
                 var e = new BeforeCellUpdateEventArgs(cell, newValue ?? DBNull.Value);
                 if (known)
                 {
@@ -316,7 +318,7 @@ namespace Infragistics.Win.UltraWinGrid
                 }
 
                 grid.pendingUpdate = cell;
-                return parse();
+                return parsed;
             }
             finally
             {
@@ -394,7 +396,7 @@ namespace Infragistics.Win.UltraWinGrid
                 {
                     view.CancelEdit();
                     view.DataSource = null;
-                    view.Columns.Clear();
+                    view.ClearColumns();
                     view.Band = null;
                 }
             }
@@ -440,7 +442,10 @@ namespace Infragistics.Win.UltraWinGrid
             AddBand(0, table);
             if (relation != null)
             {
-                sources[1] = new BindingSource { DataSource = sources[0], DataMember = relation.RelationName };
+                var detail = sources[1] = new BindingSource { DataSource = sources[0], DataMember = relation.RelationName };
+
+                // Mono's detail view would go on to the new parent's rows at its old position, which may be past them.
+                sources[0].CurrentChanged += (s, e) => detail.Position = 0;
                 AddBand(1, relation.ChildTable);
                 views[0].Height = Math.Max(60, (ClientSize.Height - caption.Height) / 2);
             }
@@ -592,7 +597,16 @@ namespace Infragistics.Win.UltraWinGrid
 
             view.Enter += (s, e) => activeView = view;
             view.Leave += (s, e) => Commit(view);
-            view.DataError += (s, e) => e.ThrowException = false;
+            view.DataError += (s, e) =>
+            {
+                // A value the column can't hold: the edit ends with the old value and the error is shown.
+                e.ThrowException = false;
+                if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && view.CancelEdit())
+                {
+                    pendingUpdate = null;
+                    Defer(() => MessageBox.Show(this, e.Exception.Message, "Data Error", MessageBoxButtons.OK, MessageBoxIcon.Error));
+                }
+            };
             view.CellFormatting += (s, e) =>
             {
                 var cell = CellAt(view, e.ColumnIndex, e.RowIndex);

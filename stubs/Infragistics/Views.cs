@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
@@ -25,6 +26,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal UltraGridBand Band { get; set; }
 
+        /// <summary>A click on a row selector also makes its row the current row, keeping the selected rows.</summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
             if (!ContainsFocus)
@@ -33,6 +35,26 @@ namespace Infragistics.Win.UltraWinGrid
             }
 
             base.OnMouseDown(e);
+            var hit = HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.RowHeader && CurrentCell != null && hit.RowIndex != CurrentCell.RowIndex)
+            {
+                var selected = SelectedRows.Cast<DataGridViewRow>().ToList();
+                CurrentCell = this[CurrentCell.ColumnIndex, hit.RowIndex];
+                selected.ForEach(r => r.Selected = true);
+            }
+        }
+
+        /// <summary>Removes the columns, scrolled back to the first one: Mono's DataGridView keeps its first shown
+        /// column through Columns.Clear and then paints columns that are gone.</summary>
+        internal void ClearColumns()
+        {
+            if (ColumnCount > 0)
+            {
+                HorizontalScrollBar.Value = 0;
+                OnResize(EventArgs.Empty); // Mono takes the first shown column from the scroll bar here
+            }
+
+            Columns.Clear();
         }
 
         /// <summary>Delete on selected rows deletes them through the grid (events and prompt).</summary>
