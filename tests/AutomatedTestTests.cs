@@ -112,11 +112,11 @@ namespace FENROVAN.Tests
                 var definition = new Definition { Product = Globals.CabinetProduct.Mastercam };
                 definition.MySettings.Cutlist = Path.Combine(folder, "cutlist.txt");
                 Assert.True(CutlistManager.Instance.ParseCutlist(definition));
-                ((UltraGrid)view.Controls.Find("grdFilesList", true)[0]).DataSource = DataTableManager.Instance.CustomDataSource(definition);
-                ((TextBox)view.Controls.Find("txtActiveStrategy", true)[0]).SetFilePathTextEx(Path.Combine(folder, "strategy.xml"));
-                ((TextBox)view.Controls.Find("txtMachineDef", true)[0]).SetFilePathTextEx(Machine);
-                ((TextBox)view.Controls.Find("txtOutputFolder", true)[0]).SetFilePathTextEx(folder);
-                ((Button)view.Controls.Find("cmdOK", true)[0]).PerformClick();
+                Host.Find<UltraGrid>(view, "grdFilesList").DataSource = DataTableManager.Instance.CustomDataSource(definition);
+                Host.Find<TextBox>(view, "txtActiveStrategy").SetFilePathTextEx(Path.Combine(folder, "strategy.xml"));
+                Host.Find<TextBox>(view, "txtMachineDef").SetFilePathTextEx(Machine);
+                Host.Find<TextBox>(view, "txtOutputFolder").SetFilePathTextEx(folder);
+                Host.Find<Button>(view, "cmdOK").PerformClick();
             });
             Assert.Equal(MCamReturn.NoErrors, new CMainFrontEnd().RunMastercamAutomatedTestRecord(0));
 

@@ -31,6 +31,9 @@ namespace FENROVAN.Tests
             return folder;
         }
 
+        /// <summary>The control of that name on the form.</summary>
+        public static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];
+
         /// <summary>
         /// Once a command shows its T, does there what a user does; closes the message boxes shown until T is gone.
         /// </summary>

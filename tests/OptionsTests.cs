@@ -29,9 +29,9 @@ namespace FENROVAN.Tests
             using (var view = new OptionsView(definition))
             {
                 view.Show();
-                Find<TextBox>(view, "txtLength").Text = "60";
-                Find<CheckBox>(view, "chkPostAllFiles").Checked = true;
-                Find<Button>(view, "cmdOK").PerformClick();
+                Host.Find<TextBox>(view, "txtLength").Text = "60";
+                Host.Find<CheckBox>(view, "chkPostAllFiles").Checked = true;
+                Host.Find<Button>(view, "cmdOK").PerformClick();
             }
 
             var saved = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
@@ -48,10 +48,10 @@ namespace FENROVAN.Tests
 
             Host.WhenShown<NestingOptionsView>(view =>
             {
-                Find<TextBox>(view, "txtPartpartdistance").Text = "0.37";
-                Find<CheckBox>(view, "chkNestToolpaths").Checked = true;
-                Find<CheckBox>(view, "chkSaveToDefaults").Checked = true;
-                Find<Button>(view, "cmdOK").PerformClick();
+                Host.Find<TextBox>(view, "txtPartpartdistance").Text = "0.37";
+                Host.Find<CheckBox>(view, "chkNestToolpaths").Checked = true;
+                Host.Find<CheckBox>(view, "chkSaveToDefaults").Checked = true;
+                Host.Find<Button>(view, "cmdOK").PerformClick();
             });
             Assert.Equal(MCamReturn.NoErrors, new CMainFrontEnd().RunNestingOptions(0));
 
@@ -61,7 +61,5 @@ namespace FENROVAN.Tests
             Assert.Equal("1", saved.MySettings.NestParts);
             Assert.Equal("1", saved.MySettings.SaveToFile);
         }
-
-        private static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];
     }
 }
