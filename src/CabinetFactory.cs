@@ -73,7 +73,9 @@ namespace FENROVAN
             {
                 if (headerLine.StartsWith(preffix))
                 {
-                    string value = headerLine.Substring(headerLine.IndexOf(preffixDelimeter, StringComparison.Ordinal));
+                    int delimeterIndex = headerLine.IndexOf(preffixDelimeter, StringComparison.Ordinal);
+                    if (delimeterIndex < 0) continue;
+                    string value = headerLine.Substring(delimeterIndex);
                     if (!string.IsNullOrEmpty(value))
                         headerRows.Add(value);
                 }
@@ -133,7 +135,7 @@ namespace FENROVAN
             foreach (string fileLine in fileLines)
             {
                 string[] fileSplit = fileLine.Split(new[] { ',' });
-                if (!fileSplit.Any()) continue;
+                if (fileSplit.Length <= (int)MastercamFields.Face) continue;
 
                 Part part = new Part
                 {
@@ -195,7 +197,7 @@ namespace FENROVAN
             foreach (string fileLine in fileLines)
             {
                 string[] fileSplit = fileLine.Split(new[] { ',' });
-                if (!fileSplit.Any()) continue;
+                if (fileSplit.Length <= (int)GenericFields.Face) continue;
 
                 Part part = new Part
                 {
@@ -257,7 +259,7 @@ namespace FENROVAN
                     string frontFileName = upperFileName.Replace("B", "F");
                     part.BackFaceDxfFilePath = Path.Combine(fileDirectory, frontFileName + ".dxf");
                     part.HasSecondaryOps = false;
-                    part.IsBackFaceFile = File.Exists(part.FrontFaceDxfFilePath);
+                    part.IsBackFaceFile = File.Exists(part.BackFaceDxfFilePath);
                     part.HasBackFaceFile = part.IsBackFaceFile;
                     part.FaceType = part.HasBackFaceFile ? FaceType.Both : FaceType.Back;
                     part.FaceToNest = part.IsBackFaceFile ? FaceType.Both : FaceType.Back;
@@ -306,7 +308,7 @@ namespace FENROVAN
                 // Lines starting with "^" are skipped, so they never become parts.
                 if (fileLine.StartsWith("^")) continue;
                 string[] fileSplit = fileLine.Split(new[] { ',' });
-                if (fileSplit.Any())
+                if (fileSplit.Length > (int)CabinetVisionSolidUltimateFields.FaceDependent)
                 {
                     Part part = new Part
                     {

@@ -70,7 +70,7 @@ namespace FENROVAN.Tests
             Dxf.Write(folder, "DOOR1F", Dxf.Rectangle("OUTSIDE", 30, 20));
             Dxf.Write(folder, "DOOR1B", Dxf.Rectangle("OUTSIDE", 30, 20));
             RecordJob(folder, Globals.CabinetProduct.Kcdw, Globals.AutomatedTestIntermediateFile, null, "1",
-                "DOOR1F.dxf,door,20,30,0.75,Birch,1,1,0,0,F", "DOOR1B.dxf,door back,20,30,0.75,Birch,1,1,0,0,B");
+                "DOOR1F.dxf,door,20,30,0.75,Birch,1,1,0,1,F", "DOOR1B.dxf,door back,20,30,0.75,Birch,1,1,0,0,B");
 
             Assert.Equal(MCamReturn.NoErrors, PlayBack(Globals.CabinetProduct.Kcdw));
 
@@ -84,6 +84,8 @@ namespace FENROVAN.Tests
                 Assert.Equal(report.Descendants("SHEET-IMAGE").Select(e => e.Value), Directory.GetFiles(output, "*Sheet*.bmp"));
                 Assert.All(report.Descendants("SHEET-NC-FILE"), e => Assert.True(File.Exists(e.Value), e.Value));
             }
+            // The door's Mirror column flips it about the Y axis.
+            Assert.Contains("LINE\t1\t1\t10\t1\t0\t0\t0\t-30\t0\t0", File.ReadAllLines(Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, "Birch", "DOOR1F.mcam")));
             var required = Path.Combine(SettingsManager.TempDirectory, Globals.AutomatedTestOutputFolder, "Birch", "MachiningRequired.txt");
             Assert.Contains("DOOR1B", File.ReadAllText(required), System.StringComparison.OrdinalIgnoreCase);
             Assert.Equal(required, UtilityService.Instance.SanitizeFilePath(required));
@@ -123,6 +125,21 @@ namespace FENROVAN.Tests
             Assert.Equal(Path.Combine(folder, "strategy.xml"), DefinitionManager.Read(mastercam).MySettings.StrategyPath);
             Assert.True(File.Exists(Path.Combine(folder, "Oak", "shelf.mcam")));
             Assert.Equal(MCamReturn.NoErrors, PlayBack(Globals.CabinetProduct.Mastercam));
+        }
+
+        [Fact]
+        public void Purging_the_output_folder_removes_its_folders_with_what_they_hold_once_the_user_agrees()
+        {
+            var output = Host.NewFolder();
+            var earlier = Directory.CreateDirectory(Path.Combine(output, "Oak", "Sheets")).Parent.FullName;
+            File.WriteAllText(Path.Combine(earlier, "shelf.nc"), string.Empty);
+
+            using (Host.Answer("Yes"))
+            {
+                UtilityService.Instance.PurgeOutputFolder(output);
+            }
+
+            Assert.False(Directory.Exists(earlier));
         }
 
         private static MCamReturn PlayBack(Globals.CabinetProduct product)

@@ -14,7 +14,11 @@ namespace FENROVAN.Tests
             var definition = new Definition { Product = product };
             definition.MySettings.Cutlist = Path.Combine(folder, "job.txt");
             File.WriteAllLines(definition.MySettings.Cutlist, lines);
-            Assert.True(CutlistManager.Instance.ParseCutlist(definition));
+            // The user closes any message the reading shows.
+            using (Host.Answer("OK"))
+            {
+                Assert.True(CutlistManager.Instance.ParseCutlist(definition));
+            }
             return definition;
         }
 
@@ -23,10 +27,14 @@ namespace FENROVAN.Tests
         {
             var folder = Host.NewFolder();
             File.WriteAllText(Path.Combine(folder, "DOOR1B.dxf"), string.Empty);
+            File.WriteAllText(Path.Combine(folder, "panelb.dxf"), string.Empty);
             Parse(Globals.CabinetProduct.Kcdw, folder,
+                "^Job:Kitchen",
                 "door1f.dxf,Door,300,600,18,Oak,1,2,1,0,F",
                 "shelf.dxf,Shelf,250,500,18,Birch,,1,0,1,F",
-                "side.dxf,Side,250,700,18,Oak,2,1,0,0,B");
+                "side.dxf,Side,250,700,18,Oak,2,1,0,0,B",
+                "panelb.dxf,Panel,250,700,18,Oak,2,1,0,0,B",
+                "");
 
             var parts = CutlistManager.Instance.PartsList;
             Assert.Equal(new[] { "Oak", "Birch" }, CutlistManager.Instance.MaterialList.ToArray());
@@ -39,6 +47,9 @@ namespace FENROVAN.Tests
             Assert.True(parts[1].Mirror);
             Assert.Equal(FaceType.Back, parts[2].FaceType);
             Assert.Equal(FaceType.Back, parts[2].SortFaceType);
+            // A back file whose front partner is missing is nested on its own.
+            Assert.Equal(FaceType.Back, parts[3].FaceType);
+            Assert.False(parts[3].DoNotAddToNestList);
         }
 
         [Fact]
@@ -46,10 +57,12 @@ namespace FENROVAN.Tests
         {
             var folder = Host.NewFolder();
             File.WriteAllText(Path.Combine(folder, "p1b.dxf"), string.Empty);
+            // A blank line ends the list with the invalid-cutlist message.
             Parse(Globals.CabinetProduct.CabinetVision, folder,
                 "^Job:Kitchen",
                 "p1f.dxf,Door,300,600,18,Oak,1,2,1,F,0",
-                "p2.dxf,Back panel,300,600,18,Oak,1,1,0,B,1");
+                "p2.dxf,Back panel,300,600,18,Oak,1,1,0,B,1",
+                "");
 
             var parts = CutlistManager.Instance.PartsList;
             Assert.Equal(2, parts.Count);
@@ -77,7 +90,7 @@ namespace FENROVAN.Tests
                 Assert.True(CutlistManager.Instance.CreateMastercamCutlist(grid, file));
             }
 
-            Parse(Globals.CabinetProduct.Mastercam, folder, File.ReadAllLines(file));
+            Parse(Globals.CabinetProduct.Mastercam, folder, File.ReadAllLines(file).Append(string.Empty).ToArray());
             var part = CutlistManager.Instance.PartsList.Single();
             Assert.Equal(door, part.PrimaryDxf);
             Assert.Equal(material, part.Material);

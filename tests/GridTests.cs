@@ -30,13 +30,13 @@ namespace FENROVAN.Tests
                 // As the screen's Open cutlist does once the file is chosen.
                 view.Show();
                 Assert.True(CutlistManager.Instance.ParseCutlist(definition));
-                var grid = All(view).OfType<UltraGrid>().Single();
+                var grid = Host.All(view).OfType<UltraGrid>().Single();
                 grid.DataSource = DataTableManager.Instance.DataSource(definition);
                 var data = (DataSet)grid.DataSource;
                 Application.DoEvents();
 
-                var materials = All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Quantity"));
-                var parts = All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Qty"));
+                var materials = Host.All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Quantity"));
+                var parts = Host.All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Qty"));
                 Assert.False(Edit(materials, "Width", "wide"));
                 Assert.True(Edit(materials, "Width", "60"));
                 Assert.False(Edit(parts, "Qty", "0"));
@@ -53,23 +53,21 @@ namespace FENROVAN.Tests
             _ = Host.SharedFolder;
             ATFService.Instance.AutomatedTestingEnabled = true;
             using (var view = new MastercamView(new Definition { Product = Globals.CabinetProduct.Mastercam }))
-            using (var answer = new Timer { Interval = 100 })
             {
                 view.Show();
-                var tools = All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
-                var grid = All(view).OfType<UltraGrid>().Single();
+                var tools = Host.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
+                var grid = Host.All(view).OfType<UltraGrid>().Single();
                 tools.Single(t => t.Name == "btnAddMaterial").PerformClick();
                 // The user moves to the material's last cell, which scrolls the band to the right.
-                var materials = All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Files"));
+                var materials = Host.All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Files"));
                 materials.CurrentCell = materials.Rows[0].Cells["Files"];
                 Application.DoEvents();
 
                 // Clear cutlist asks whether to clear the grid; the user answers Yes.
-                answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().SelectMany(All).OfType<Button>()
-                    .FirstOrDefault(b => b.Text == "Yes")?.PerformClick();
-                answer.Start();
-                tools.Single(t => t.Name == "btnClearCutlist").PerformClick();
-                answer.Stop();
+                using (Host.Answer("Yes"))
+                {
+                    tools.Single(t => t.Name == "btnClearCutlist").PerformClick();
+                }
                 Application.DoEvents();
                 Assert.Equal(0, grid.Rows.Count);
 
@@ -90,8 +88,5 @@ namespace FENROVAN.Tests
             Application.DoEvents();
             return band.CurrentCell.Value.ToString() == value;
         }
-
-        private static Control[] All(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c))).ToArray();
     }
 }

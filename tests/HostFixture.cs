@@ -34,6 +34,20 @@ namespace FENROVAN.Tests
         /// <summary>The control of that name on the form.</summary>
         public static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];
 
+        /// <summary>Until disposed, presses the button of that text on each message box shown.</summary>
+        public static IDisposable Answer(string button)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").SelectMany(All)
+                .OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>The control and all the controls within it.</summary>
+        public static Control[] All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c))).ToArray();
+
         /// <summary>
         /// Once a command shows its T, does there what a user does; closes the message boxes shown until T is gone.
         /// </summary>
@@ -44,16 +58,17 @@ namespace FENROVAN.Tests
             timer.Tick += (sender, e) =>
             {
                 var forms = Application.OpenForms.Cast<Form>().ToList();
+                if (used && !forms.OfType<T>().Any())
+                {
+                    timer.Dispose();
+                    return;
+                }
                 forms.Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
                 var view = forms.OfType<T>().FirstOrDefault(f => f.Visible);
                 if (view != null && !used)
                 {
                     used = true;
                     view.BeginInvoke(use, view);
-                }
-                else if (used && !forms.OfType<T>().Any())
-                {
-                    timer.Dispose();
                 }
             };
             timer.Start();

@@ -48,6 +48,7 @@ namespace FENROVAN.Code {
         /// Not marked for either serializer's element list, so a reloaded definition keeps its
         /// default Name.
         /// </summary>
+        [XmlIgnore]
         public string Name { get; set; }
     }
 }

@@ -51,7 +51,7 @@ namespace FENROVAN.Code
         {
             // Opens the default registry view for the running process, so a 32-bit host and a
             // 64-bit host can see different keys.
-            var registryKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default);
+            using var registryKey = RegistryKey.OpenBaseKey(hive, RegistryView.Default);
             var mastercamKey = registryKey.OpenSubKey(subKey, RegistryKeyPermissionCheck.ReadSubTree);
             if (mastercamKey == null)
             {
@@ -62,7 +62,8 @@ namespace FENROVAN.Code
             {
                 throw new InvalidOperationException(subKey + " is missing.");
             }
-            return (T)mastercamKey.GetValue(valueName, defaultValue);
+            using (mastercamKey)
+                return (T)mastercamKey.GetValue(valueName, defaultValue);
         }
     }
 }

@@ -90,8 +90,8 @@ namespace FENROVAN.Code {
         /// </summary>
         private static T GetRegistryValue<T>(Microsoft.Win32.RegistryHive hive, string subKey, string valueName,
             T defaultValue) {
-            var parent = Microsoft.Win32.RegistryKey.OpenBaseKey(hive, Microsoft.Win32.RegistryView.Default);
-            var registryKey = parent.OpenSubKey(subKey, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
+            using var parent = Microsoft.Win32.RegistryKey.OpenBaseKey(hive, Microsoft.Win32.RegistryView.Default);
+            using var registryKey = parent.OpenSubKey(subKey, Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree);
             if (registryKey == null) {
                 throw new InvalidOperationException($@"{subKey} is missing.");
             }

@@ -125,19 +125,13 @@ namespace Mastercam.Database
         }
 
         /// <summary>
-        /// Mirrors about the line in the XY plane; a line of zero length stands for the vertical line through its point.
+        /// Mirrors about the line in the XY plane; a line of zero length has no direction, so the points come out undefined.
         /// </summary>
         public void Mirror(Line3D line, PlaneView view)
         {
             var dx = line.Point2.x - line.Point1.x;
             var dy = line.Point2.y - line.Point1.y;
             var length = System.Math.Sqrt(dx * dx + dy * dy);
-            if (length < ChainManager.ChainTolerance)
-            {
-                dx = 0;
-                dy = 1;
-                length = 1;
-            }
             dx /= length;
             dy /= length;
             var o = line.Point1;

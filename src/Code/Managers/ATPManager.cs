@@ -891,8 +891,8 @@ namespace FENROVAN.Code.Managers
                 if (ATFService.Instance.AutomatedTestingEnabled == false)
                 {
                   DialogManager.Exception(UtilityService.Instance.GetMastercamException(e));
-                  return MCamReturn.ErrorExit;
                 }
+                return MCamReturn.ErrorExit;
             }
             return MCamReturn.NoErrors;
         }
@@ -921,8 +921,8 @@ namespace FENROVAN.Code.Managers
             {
                 if (ATFService.Instance.AutomatedTestingEnabled == false) { 
                   DialogManager.Exception(UtilityService.Instance.GetMastercamException(e));
-                  return MCamReturn.ErrorExit;
                 }
+                return MCamReturn.ErrorExit;
             }
             return MCamReturn.NoErrors;
         }
@@ -1357,7 +1357,7 @@ namespace FENROVAN.Code.Managers
 
             foreach (Geometry geo in geometry)
             {
-                geo.Mirror(new Line3D(new Point3D(0, 0, 0), new Point3D(0, 0, 0)), ViewManager.CPlane);
+                geo.Mirror(new Line3D(new Point3D(0, 0, 0), new Point3D(0, 1, 0)), ViewManager.CPlane);
             }
         }
         /// <summary>

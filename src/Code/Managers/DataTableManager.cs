@@ -276,6 +276,7 @@ namespace FENROVAN.Code.Managers
                     partId++;
                     partRow["PartId"] = partId;
                     partRow["MaterialId"] = dataRow["MaterialId"];
+                    partRow["Material"] = material;
                     partRow["FileName"] = Path.GetFileName(filePath);
                     partRow["Qty"] = 1;
                     partRow["Rotate"] = (rotate == "1");
@@ -822,7 +823,7 @@ namespace FENROVAN.Code.Managers
                 dataRow["Feed"] = 100;
 
                 material.Name = dataRow["Material"].ToString();
-                material.SafeName = dataRow["Material"].ToString();
+                material.SafeName = UtilityService.Instance.RemoveInvalidCharactersFromPath(dataRow["Material"].ToString());
                 material.Width = dataRow["Width"].ToString();
                 material.Length = dataRow["Length"].ToString();
                 material.Quantity = "0";

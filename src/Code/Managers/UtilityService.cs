@@ -364,8 +364,8 @@ namespace FENROVAN.Code.Managers
                     ApplicationStrings.ApplicationTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                 if (confirm == DialogResult.Yes)
                 {
-                    // Only files directly inside each subdirectory are deleted. Each subdirectory
-                    // is then removed without the recursive flag.
+                    // The files directly inside each subdirectory are deleted. Each subdirectory
+                    // is then removed with whatever it still holds.
                     foreach (var file in dirs.Select(d => Directory.GetFiles(d))
                                  .Where(files => files.Length > 0).SelectMany(files => files))
                     {
@@ -373,7 +373,7 @@ namespace FENROVAN.Code.Managers
                     }
                     foreach (var dir in dirs)
                     {
-                        Directory.Delete(dir);
+                        Directory.Delete(dir, true);
                     }
                 }
 
@@ -509,8 +509,8 @@ namespace FENROVAN.Code.Managers
                     var color = SettingsManager.BackgroundColor;
                     SettingsManager.BackgroundColor = 15;
                     MakeGeometryColorPrintFriendly();
-                    // SaveToBitmap's result is stored on the material as its image error flag.
-                    thisMaterial.HasPartImageErrors = FileManager.SaveToBitmap(bitmap, false);
+                    // A failed SaveToBitmap is stored on the material as its image error flag.
+                    thisMaterial.HasPartImageErrors = !FileManager.SaveToBitmap(bitmap, false);
                     SettingsManager.BackgroundColor = color;
                     // Line widths are divided by the same factor of 4 they were multiplied by, and
                     // the colour becomes the main colour rather than each entity's earlier colour.
@@ -521,16 +521,18 @@ namespace FENROVAN.Code.Managers
                     var startColor = SettingsManager.GradientBackgroundStartColor;
                     var endColor = SettingsManager.GradientBackgroundEndColor;
                     var gradient = SettingsManager.GradientBackground;
+                    var color = SettingsManager.BackgroundColor;
 
                     // A gradient would override the solid background, so it is turned off and
                     // restored after the save.
                     SettingsManager.GradientBackground = GradientOption.None;
                     SettingsManager.BackgroundColor = 15;
                     MakeGeometryColorPrintFriendly();
-                    thisMaterial.HasPartImageErrors = FileManager.SaveToBitmap(bitmap, false);
+                    thisMaterial.HasPartImageErrors = !FileManager.SaveToBitmap(bitmap, false);
                     SettingsManager.GradientBackgroundStartColor = startColor;
                     SettingsManager.GradientBackgroundEndColor = endColor;
                     SettingsManager.GradientBackground = gradient;
+                    SettingsManager.BackgroundColor = color;
                     SetGeometryBackgroundColor();
                 }
             }
