@@ -2,6 +2,7 @@ using System.IO;
 using System.Windows.Forms;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
+using FENROVAN.ResourceStrings;
 using FENROVAN.UI;
 using Mastercam.App.Types;
 using Mastercam.IO;
@@ -51,12 +52,14 @@ namespace FENROVAN.Tests
                 Host.Find<TextBox>(view, "txtPartpartdistance").Text = "0.37";
                 Host.Find<CheckBox>(view, "chkNestToolpaths").Checked = true;
                 Host.Find<CheckBox>(view, "chkSaveToDefaults").Checked = true;
+                Host.Find<ComboBox>(view, "cboFilldirection").Text = ApplicationStrings.LongestNesting;
                 Host.Find<Button>(view, "cmdOK").PerformClick();
             });
             Assert.Equal(MCamReturn.NoErrors, new CMainFrontEnd().RunNestingOptions(0));
 
             var file = new NestingFile(Path.Combine(SettingsManager.SharedDirectory, Globals.PathNestingDefx));
             Assert.Equal(0.37, file.Params.PartToPartDistance.Data);
+            Assert.Equal("L", file.Params.SheetFillDirection.Data);
             var saved = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
             Assert.Equal("1", saved.MySettings.NestParts);
             Assert.Equal("1", saved.MySettings.SaveToFile);

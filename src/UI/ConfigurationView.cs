@@ -160,9 +160,9 @@ namespace FENROVAN.UI
 					this.Close();
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
-				MessageBox.Show(this, ApplicationStrings.SelectFromList, ApplicationStrings.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show(this, lstConfigs.SelectedItem == null ? ApplicationStrings.SelectFromList : ex.Message, ApplicationStrings.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 		}
 
@@ -188,7 +188,8 @@ namespace FENROVAN.UI
 			lstConfigs.Sorted = true;				
 				
 			//Set tooltips
-			ToolTip toolTip = new ToolTip();
+			components = new System.ComponentModel.Container();
+			ToolTip toolTip = new ToolTip(components);
 			toolTip.SetToolTip(cmdClose, ApplicationStrings.CloseMenuItem);
             toolTip.SetToolTip(cmdHelp, ApplicationStrings.HelpMenuItem);
 			toolTip.SetToolTip(cmdOK, ApplicationStrings.OK);

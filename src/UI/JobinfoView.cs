@@ -163,7 +163,8 @@ namespace FENROVAN.UI
 		{
 			// The boxes are filled before the labels and tooltips are set.
 			this.GetJobInfoMastercam();
-			var toolTip = new ToolTip();
+			this.components = new Container();
+			var toolTip = new ToolTip(this.components);
 			toolTip.SetToolTip(this.cmdClose, ApplicationStrings.CloseMenuItem);
 			toolTip.SetToolTip(this.cmdHelp, ApplicationStrings.HelpMenuItem);
 			toolTip.SetToolTip(this.cmdOK, ApplicationStrings.OK);
@@ -174,6 +175,7 @@ namespace FENROVAN.UI
 			this.lblHeading5.Text = ApplicationStrings.Heading5;
 			this.lblInvoiceNumber.Text = ApplicationStrings.InvoiceNumber;
 			this.lblOrderDate.Text = ApplicationStrings.OrderDate;
+			this.lblDueDate.Text = ApplicationStrings.DueDate;
 			this.FixFlatStyleEx();
 		}
 

@@ -1065,7 +1065,7 @@ namespace FENROVAN.UI
                 }
 
                 if (added == false)
-                    this.cboActiveConfig.SelectedIndex = 0;
+                    this.cboActiveConfig.SelectedIndex = -1;
                 else
                     this.cboActiveConfig.Text = SingletonBehaviour<MasterDefinitionManager>.Instance.Name;
 
@@ -1259,7 +1259,6 @@ namespace FENROVAN.UI
                     ShowUpdated(e.Cell, Color.Red, DefaultableBoolean.True);
                     break;
                 default:
-                    this.c_cellBadCell = e.Cell;
                     break;
             }
         }

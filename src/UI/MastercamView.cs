@@ -578,10 +578,8 @@ namespace FENROVAN.UI
                         ShowUpdated(e.Cell, Color.Red, DefaultableBoolean.True);
                     }
                     break;
-                // Columns without a rule are not cancelled, but their cell is still recorded. The
-                // next deactivate, key up or mouse up returns focus to it.
+                // Columns without a rule are neither cancelled nor recorded.
                 default:
-                    c_cellBadCell = e.Cell;
                     break;
             }
         }

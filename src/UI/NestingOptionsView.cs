@@ -718,7 +718,7 @@ namespace FENROVAN.UI
       }
       else
       {
-        nestingFile.Params.SheetFillDirection.Data = ApplicationStrings.LongestNesting;
+        nestingFile.Params.SheetFillDirection.Data = "L";
       }
 
       nestingFile.Params.SortMinToolChange.Data = chkMinimizeToolChanges.Checked;

@@ -718,7 +718,7 @@ namespace FENROVAN.UI
 		{
 			GetOptions();
 
-			ToolTip tooltip = new ToolTip();
+			ToolTip tooltip = new ToolTip(components);
 
 			tooltip.SetToolTip(cmdClose,ApplicationStrings.CloseMenuItem);
 			tooltip.SetToolTip(cmdHelp,ApplicationStrings.HelpMenuItem);

@@ -564,7 +564,7 @@ namespace FENROVAN.UI
 
             if (!hasConfigs)
             {
-                this.cboActiveConfig.SelectedIndex = 0;
+                this.cboActiveConfig.SelectedIndex = -1;
             }
             else
             {
