@@ -260,6 +260,8 @@ namespace FENROVAN
                     part.BackFaceDxfFilePath = Path.Combine(fileDirectory, frontFileName + ".dxf");
                     part.HasSecondaryOps = false;
                     part.IsBackFaceFile = File.Exists(part.BackFaceDxfFilePath);
+                    // With no front partner, the row's own DXF is its back face.
+                    if (!part.IsBackFaceFile) part.BackFaceDxfFilePath = part.PrimaryDxf;
                     part.HasBackFaceFile = part.IsBackFaceFile;
                     part.FaceType = part.HasBackFaceFile ? FaceType.Both : FaceType.Back;
                     part.FaceToNest = part.IsBackFaceFile ? FaceType.Both : FaceType.Back;

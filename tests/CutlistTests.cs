@@ -50,6 +50,7 @@ namespace FENROVAN.Tests
             // A back file whose front partner is missing is nested on its own.
             Assert.Equal(FaceType.Back, parts[3].FaceType);
             Assert.False(parts[3].DoNotAddToNestList);
+            Assert.Equal(Path.Combine(folder, "panelb.dxf"), parts[3].BackFaceDxfFilePath);
         }
 
         [Fact]

@@ -743,14 +743,13 @@ namespace FENROVAN.UI
                                 File.Delete(file);
                             }
 
-                            // Directory.Delete without the recursive flag throws when a subfolder
-                            // still holds subfolders or files. The first failure ends the loop and
-                            // leaves the later subfolders in place.
+                            // Each subfolder is removed with whatever it still holds. The first
+                            // failure ends the loop and leaves the later subfolders in place.
                             try
                             {
                                 foreach (var dir in dirs)
                                 {
-                                    Directory.Delete(dir);
+                                    Directory.Delete(dir, true);
                                 }
                             }
                             catch (Exception)
