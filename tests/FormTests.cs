@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Windows.Forms;
-using FENROVAN.Code;
-using FENROVAN.Code.Managers;
 using FENROVAN.UI;
 using Xunit;
 
@@ -12,10 +10,7 @@ namespace FENROVAN.Tests
         [Fact]
         public void Every_screen_loads_its_layout_and_texts()
         {
-            _ = Host.SharedFolder;
-            ATFService.Instance.AutomatedTestingEnabled = true;
-            MasterDefinitionManager.Instance.Commit("KCDw");
-            var definition = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
+            var definition = Host.ActiveDefinition();
             Form[] forms =
             {
                 new ConfigurationView(), new JobInfoView(definition), new LevelScanView(), new MainView("KCDw", definition),

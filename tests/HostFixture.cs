@@ -31,6 +31,18 @@ namespace FENROVAN.Tests
             return folder;
         }
 
+        /// <summary>
+        /// Makes KCDw the active configuration, with automated testing on (no error dialogs), and returns it as the
+        /// screens get it.
+        /// </summary>
+        public static FENROVAN.Code.Definition ActiveDefinition()
+        {
+            _ = SharedFolder;
+            FENROVAN.Code.Managers.ATFService.Instance.AutomatedTestingEnabled = true;
+            FENROVAN.Code.Managers.MasterDefinitionManager.Instance.Commit("KCDw");
+            return FENROVAN.Code.Managers.DefinitionManager.Read(FENROVAN.Code.Managers.MasterDefinitionManager.Instance.FullPath);
+        }
+
         /// <summary>The control of that name on the form.</summary>
         public static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];
 

@@ -13,15 +13,7 @@ namespace FENROVAN.Tests
     /// <summary>The options and nesting options screens: OK stores what the user set.</summary>
     public class OptionsTests
     {
-        private readonly Definition definition;
-
-        public OptionsTests()
-        {
-            _ = Host.SharedFolder;
-            ATFService.Instance.AutomatedTestingEnabled = true;
-            MasterDefinitionManager.Instance.Commit("KCDw");
-            definition = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
-        }
+        private readonly Definition definition = Host.ActiveDefinition();
 
         [Fact]
         public void The_options_screen_writes_the_settings_into_the_active_configuration()

@@ -184,6 +184,13 @@ namespace FENROVAN.UI
                 return;
             }
 
+            // The refill reads the levels back from the level file, so unsaved level edits are
+            // written to it first.
+            if (isLevelDirty)
+            {
+                SaveLevelScanFileSilent();
+            }
+
             FillGridWithLevelsAndOperations(txtLevelScan.GetFilePathValueEx(), txtOperationsFile.GetFilePathValueEx());
             LoadGridData(data);
         }
@@ -374,6 +381,7 @@ namespace FENROVAN.UI
 
             catch (Exception xcp)
             {
+                grdStrategy.EndUpdate();
                 if (!SingletonBehaviour<ATFService>.Instance.AutomatedTestingEnabled)
                 {
                     DialogManager.Exception(SingletonBehaviour<UtilityService>.Instance.GetMastercamException(xcp));
@@ -1478,7 +1486,8 @@ namespace FENROVAN.UI
 
         /// <summary>
         /// Asks first to clear the grid, then whether to save unsaved strategy changes. Cancel on
-        /// the second prompt keeps everything. ResetGrid does not clear the operations file path.
+        /// the second prompt, or a save that does not happen, keeps everything. ResetGrid does not
+        /// clear the operations file path.
         /// </summary>
         private void OnNewStrategy(object sender, EventArgs e)
         {
@@ -1500,7 +1509,12 @@ namespace FENROVAN.UI
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        SaveStrategy(txtActiveStrategy.GetFilePathValueEx());
+                        // Save asks for a file name when the strategy has none yet.
+                        OnSave(sender, e);
+                        if (isDirty)
+                        {
+                            return;
+                        }
                         break;
                     default:
                         break;
@@ -1654,8 +1668,9 @@ namespace FENROVAN.UI
                                 if (!LevelNameExists(rows, t))
                                 {
                                     var dr = newRow.Table.NewRow();
-                                    dr["Level"] = t;
+                                    dr[ApplicationStrings.Level] = t;
                                     newRow.Table.Rows.Add(dr);
+                                    isLevelDirty = true;
                                 }
                             }
                         }
@@ -1788,7 +1803,7 @@ namespace FENROVAN.UI
 
         /// <summary>
         /// Offers to save strategy changes, and Cancel keeps the form open. Every handler attached
-        /// in OnViewLoad is detached before Close.
+        /// in OnViewLoad is detached once Close goes ahead.
         /// </summary>
         private void OnCloseMe(object sender, EventArgs e)
         {
@@ -1806,6 +1821,13 @@ namespace FENROVAN.UI
                 {
                     SaveStrategy(txtActiveStrategy.GetFilePathValueEx());
                 }
+            }
+
+            // Cancel at the closing prompt keeps the form open, and then its handlers too.
+            Close();
+            if (Visible && DialogResult == DialogResult.None)
+            {
+                return;
             }
 
             mnuSave.Click -= OnSave;
@@ -1847,8 +1869,6 @@ namespace FENROVAN.UI
             txtLevelScan.KeyPress -= OnTextBoxKeyPress;
             txtOperationsFile.KeyDown -= OnTextBoxKeyDown;
             txtOperationsFile.KeyPress -= OnTextBoxKeyPress;
-            
-            Close();
         }
 
         /// <summary>
