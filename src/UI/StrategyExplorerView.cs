@@ -247,12 +247,12 @@ namespace FENROVAN.UI
 
                 var applyFilter = (Definition.MySettings.FilterLevel == "1");
 
-                // Add all the ops
+                // Add the levels, without level 0 when the filter is on
                 foreach (string item in x)
                 {
-                    if (applyFilter && item != "0")
+                    if (applyFilter && item == "0")
                     {
-                        theTable.Rows.Add(item);
+                        continue;
                     }
                     else
                     {
@@ -587,6 +587,7 @@ namespace FENROVAN.UI
                         return false;
                     }
 
+                    filename = SingletonBehaviour<UtilityService>.Instance.RemoveInvalidCharactersFromPath(filename);
                     // ".xml" is always appended, so typing "a.xml" gives "a.xml.xml".
                     filename += ".xml";
                     var strFileName = Path.Combine(MastercamSettings.SharedLevelsFolder, filename);
