@@ -134,7 +134,7 @@ namespace FENROVAN.Tests
             var earlier = Directory.CreateDirectory(Path.Combine(output, "Oak", "Sheets")).Parent.FullName;
             File.WriteAllText(Path.Combine(earlier, "shelf.nc"), string.Empty);
 
-            using (Host.Answer("Yes"))
+            using (Host.Answer(Host.Click("Yes")))
             {
                 UtilityService.Instance.PurgeOutputFolder(output);
             }

@@ -15,7 +15,7 @@ namespace FENROVAN.Tests
             definition.MySettings.Cutlist = Path.Combine(folder, "job.txt");
             File.WriteAllLines(definition.MySettings.Cutlist, lines);
             // The user closes any message the reading shows.
-            using (Host.Answer("OK"))
+            using (Host.Answer(Host.Click("OK")))
             {
                 Assert.True(CutlistManager.Instance.ParseCutlist(definition));
             }

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FENROVAN.Code;
-using FENROVAN.Code.Managers;
 using FENROVAN.ResourceStrings;
 using FENROVAN.UI;
 using Xunit;
@@ -14,10 +13,7 @@ namespace FENROVAN.Tests
         [Fact]
         public void Every_screen_loads_its_layout_and_texts()
         {
-            _ = Host.SharedFolder;
-            ATFService.Instance.AutomatedTestingEnabled = true;
-            MasterDefinitionManager.Instance.Commit("KCDw");
-            var definition = DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
+            var definition = Host.ActiveDefinition();
             Form[] forms =
             {
                 new ConfigurationView(), new JobInfoView(definition), new LevelScanView(), new MainView("KCDw", definition),
@@ -36,9 +32,7 @@ namespace FENROVAN.Tests
         [Fact]
         public void The_main_and_single_file_screens_load_whole_when_the_shared_folder_holds_no_configuration()
         {
-            _ = Host.SharedFolder;
-            ATFService.Instance.AutomatedTestingEnabled = true;
-            var definition = new Definition();
+            var definition = Host.ActiveDefinition();
             var definitions = MastercamSettings.SharedDefinitionsFolder;
             Directory.Move(definitions, definitions + ".away");
             Directory.CreateDirectory(definitions);

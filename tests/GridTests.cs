@@ -64,7 +64,7 @@ namespace FENROVAN.Tests
                 Application.DoEvents();
 
                 // Clear cutlist asks whether to clear the grid; the user answers Yes.
-                using (Host.Answer("Yes"))
+                using (Host.Answer(Host.Click("Yes")))
                 {
                     tools.Single(t => t.Name == "btnClearCutlist").PerformClick();
                 }

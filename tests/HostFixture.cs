@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using FENROVAN.Code;
+using FENROVAN.Code.Managers;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,18 +34,45 @@ namespace FENROVAN.Tests
             return folder;
         }
 
+        /// <summary>
+        /// Makes KCDw the active configuration, with automated testing on (no error dialogs), and returns it as the
+        /// screens get it.
+        /// </summary>
+        public static Definition ActiveDefinition()
+        {
+            _ = SharedFolder;
+            ATFService.Instance.AutomatedTestingEnabled = true;
+            MasterDefinitionManager.Instance.Commit("KCDw");
+            return DefinitionManager.Read(MasterDefinitionManager.Instance.FullPath);
+        }
+
         /// <summary>The control of that name on the form.</summary>
         public static T Find<T>(Control view, string name) where T : Control => (T)view.Controls.Find(name, true)[0];
 
-        /// <summary>Until disposed, presses the button of that text on each message box shown.</summary>
-        public static IDisposable Answer(string button)
+        /// <summary>
+        /// Answers the dialogs shown until it is disposed, in turn; a dialog left without an answer is closed.
+        /// </summary>
+        public static IDisposable Answer(params Action<Form>[] answers)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").SelectMany(All)
-                .OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
+            var queue = new Queue<Action<Form>>(answers);
+            var timer = new Timer { Interval = 50 };
+            Form answered = null;
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (dialog == null || dialog == answered)
+                {
+                    return;
+                }
+
+                answered = dialog;
+                (queue.Count > 0 ? queue.Dequeue() : f => f.Close())(dialog);
+            };
             timer.Start();
             return timer;
         }
+
+        public static Action<Form> Click(string button) => dialog => All(dialog).OfType<Button>().First(b => b.Text == button).PerformClick();
 
         /// <summary>The control and all the controls within it.</summary>
         public static Control[] All(Control parent) =>
