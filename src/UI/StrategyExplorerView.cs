@@ -1803,8 +1803,8 @@ namespace FENROVAN.UI
         }
 
         /// <summary>
-        /// Offers to save strategy changes, and Cancel keeps the form open. Every handler attached
-        /// in OnViewLoad is detached once Close goes ahead.
+        /// Offers to save strategy changes; Cancel, or a save that does not happen, keeps the form
+        /// open. Every handler attached in OnViewLoad is detached once Close goes ahead.
         /// </summary>
         private void OnCloseMe(object sender, EventArgs e)
         {
@@ -1820,7 +1820,12 @@ namespace FENROVAN.UI
 
                 if (dr == DialogResult.Yes)
                 {
-                    SaveStrategy(txtActiveStrategy.GetFilePathValueEx());
+                    // Save asks for a file name when the strategy has none yet.
+                    OnSave(sender, e);
+                    if (isDirty)
+                    {
+                        return;
+                    }
                 }
             }
 
@@ -1978,7 +1983,12 @@ namespace FENROVAN.UI
 
                     if (dr == DialogResult.Yes)
                     {
-                        SaveStrategy(txtActiveStrategy.GetFilePathValueEx());
+                        // Save asks for a file name when the strategy has none yet.
+                        OnSave(sender, e);
+                        if (isDirty)
+                        {
+                            return;
+                        }
                     }
                 }
 
