@@ -55,9 +55,8 @@ namespace FENROVAN.Tests
             using (var view = new MastercamView(new Definition { Product = Globals.CabinetProduct.Mastercam }))
             {
                 view.Show();
-                var tools = Host.All(view).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
                 var grid = Host.All(view).OfType<UltraGrid>().Single();
-                tools.Single(t => t.Name == "btnAddMaterial").PerformClick();
+                Host.Tool(view, "btnAddMaterial").PerformClick();
                 // The user moves to the material's last cell, which scrolls the band to the right.
                 var materials = Host.All(grid).OfType<DataGridView>().Single(g => g.Columns.Contains("Files"));
                 materials.CurrentCell = materials.Rows[0].Cells["Files"];
@@ -66,12 +65,12 @@ namespace FENROVAN.Tests
                 // Clear cutlist asks whether to clear the grid; the user answers Yes.
                 using (Host.Answer(Host.Click("Yes")))
                 {
-                    tools.Single(t => t.Name == "btnClearCutlist").PerformClick();
+                    Host.Tool(view, "btnClearCutlist").PerformClick();
                 }
                 Application.DoEvents();
                 Assert.Equal(0, grid.Rows.Count);
 
-                tools.Single(t => t.Name == "btnAddMaterial").PerformClick();
+                Host.Tool(view, "btnAddMaterial").PerformClick();
                 Application.DoEvents();
                 Assert.True(view.Visible);
                 Assert.Equal(1, grid.Rows.Count);

@@ -74,6 +74,13 @@ namespace FENROVAN.Tests
 
         public static Action<Form> Click(string button) => dialog => All(dialog).OfType<Button>().First(b => b.Text == button).PerformClick();
 
+        /// <summary>The toolbar button or menu item of that name, in the drop-downs too.</summary>
+        public static ToolStripItem Tool(Form view, string name) =>
+            Items(All(view).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())).Single(i => i.Name == name);
+
+        private static IEnumerable<ToolStripItem> Items(IEnumerable<ToolStripItem> items) => items.SelectMany(i =>
+            new[] { i }.Concat(i is ToolStripDropDownItem menu ? Items(menu.DropDownItems.Cast<ToolStripItem>()) : new ToolStripItem[0]));
+
         /// <summary>The control and all the controls within it.</summary>
         public static Control[] All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c))).ToArray();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -35,16 +34,16 @@ namespace FENROVAN.Tests
             {
                 view.Show();
                 var grid = Host.Find<UltraGrid>(view, "grdStrategy");
-                Tool(view, "btnAddNewLevel").PerformClick();
+                Host.Tool(view, "btnAddNewLevel").PerformClick();
 
                 // Exit asks to save the changed strategy (No), then whether to close (Cancel).
                 using (Host.Answer(Host.Click("No"), Host.Click("Cancel")))
                 {
-                    Tool(view, "mnuExit").PerformClick();
+                    Host.Tool(view, "mnuExit").PerformClick();
                 }
 
                 Assert.True(view.Visible);
-                Tool(view, "btnAddNewLevel").PerformClick();
+                Host.Tool(view, "btnAddNewLevel").PerformClick();
                 Assert.Equal(4, grid.Rows.Count);
             }
         }
@@ -59,7 +58,7 @@ namespace FENROVAN.Tests
                 Edit(grid, 0, ApplicationStrings.Level, cell => cell.Text = "EDGE");
                 using (Host.Answer(Host.Click("OK")))
                 {
-                    Tool(view, "btnNewContourOperation").PerformClick();
+                    Host.Tool(view, "btnNewContourOperation").PerformClick();
                 }
 
                 Assert.Equal(new[] { "EDGE 1", "DRILL 5MM 2" }, Rows(grid));
@@ -98,13 +97,13 @@ namespace FENROVAN.Tests
                 view.Show();
                 using (Host.Answer(Type("Cabinets", "OK"), Folder(first)))
                 {
-                    Tool(view, "btnNewLevelScan").PerformClick();
+                    Host.Tool(view, "btnNewLevelScan").PerformClick();
                 }
 
                 // The same name again: Yes adds the scanned levels to the open list.
                 using (Host.Answer(Type("Cabinets", "OK"), Host.Click("Yes"), Folder(second)))
                 {
-                    Tool(view, "btnNewLevelScan").PerformClick();
+                    Host.Tool(view, "btnNewLevelScan").PerformClick();
                 }
 
                 Assert.Equal(3, Host.Find<UltraGrid>(view, "grdStrategy").Rows.Count);
@@ -141,7 +140,7 @@ namespace FENROVAN.Tests
                 // Clear the strategy (Yes), save it first (Yes), under this name.
                 using (Host.Answer(Host.Click("Yes"), Host.Click("Yes"), Type(file, "Save")))
                 {
-                    Tool(view, "btnNewStrategy").PerformClick();
+                    Host.Tool(view, "btnNewStrategy").PerformClick();
                 }
 
                 Assert.Equal(0, grid.Rows.Count);
@@ -194,13 +193,6 @@ namespace FENROVAN.Tests
             rows.EndEdit();
             Application.DoEvents();
         }
-
-        /// <summary>The toolbar button or menu item of that name, in the drop-downs too.</summary>
-        private static ToolStripItem Tool(Form view, string name) =>
-            Items(Host.All(view).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())).First(i => i.Name == name);
-
-        private static IEnumerable<ToolStripItem> Items(IEnumerable<ToolStripItem> items) => items.SelectMany(i =>
-            new[] { i }.Concat(i is ToolStripDropDownItem menu ? Items(menu.DropDownItems.Cast<ToolStripItem>()) : new ToolStripItem[0]));
 
         /// <summary>Types the text into the dialog's editable box (a name, a file name) and clicks the button.</summary>
         private static Action<Form> Type(string text, string button) => dialog =>
