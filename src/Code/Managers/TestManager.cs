@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using FENROVAN.UI;
 
 namespace FENROVAN.Code.Managers
@@ -216,7 +215,7 @@ namespace FENROVAN.Code.Managers
             {
                 using (MastercamView oView = new MastercamView(definition))
                 {
-                    oView.ShowDialog((IWin32Window)WindowService.Instance.MastercamHandle);
+                    oView.ShowDialog(WindowService.Instance.MastercamHandle);
                     if (string.IsNullOrEmpty(definition.MySettings.StrategyPath))
                     {
                         return MCamReturn.ErrorExit;
@@ -272,7 +271,7 @@ namespace FENROVAN.Code.Managers
                 {
                     using (MainView atpView = new MainView(machName, definition))
                     {
-                        atpView.ShowDialog((IWin32Window)WindowService.Instance.MastercamHandle);
+                        atpView.ShowDialog(WindowService.Instance.MastercamHandle);
                     }
                     // Checked after the dialog closes, so cancelling without choosing a strategy
                     // returns ErrorExit and leaves any earlier recording untouched.
