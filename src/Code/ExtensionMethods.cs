@@ -134,9 +134,9 @@ public static string TruncateFilePathEx(this string s, Font font, int width, int
 
 			// The buffer keeps its length; the shortened text ends at the first NUL, and
 			// everything from there on is cut off.
-			int num = text.IndexOf('\0');
-			if (num > 0) {
-				text = text.Substring(0, num);
+			int nulIndex = text.IndexOf('\0');
+			if (nulIndex > 0) {
+				text = text.Substring(0, nulIndex);
 			}
 		}
 		catch {

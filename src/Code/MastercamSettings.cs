@@ -73,11 +73,11 @@ namespace FENROVAN.Code {
                 var helpFolder = Path.Combine(MastercamInstallationFolder, @"help");
                 // The locale picks a help subfolder; if that folder is missing the English one is
                 // used.
-                var englishUsUsa = GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine,
+                var localeName = GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine,
                     Globals.RegistryKeyMastercam, "ApplicationLocaleName", "en");
-                var lccHelpFolder = Path.Combine(helpFolder, englishUsUsa);
+                var localeHelpFolder = Path.Combine(helpFolder, localeName);
 
-                return Directory.Exists(lccHelpFolder) ? lccHelpFolder : Path.Combine(helpFolder, @"en");
+                return Directory.Exists(localeHelpFolder) ? localeHelpFolder : Path.Combine(helpFolder, @"en");
             }
         }
 

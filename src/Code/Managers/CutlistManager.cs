@@ -67,8 +67,8 @@ namespace FENROVAN.Code.Managers
                         // thickness, material, unit, quantity, rotate, mirror, face,
                         // face-dependent. Values are written unquoted, so a comma inside any of
                         // them shifts every following column.
-                        var partFilePath = Path.Combine(outputFolder, part.PrimaryDxfFileName) + "," + part.Name + "," + part.Width + "," + part.Length + "," + part.Thickness + "," + part.Material + "," + part.Unit + "," + part.Quantity + "," + rotate + "," + mirror + "," + part.Face + "," + faceDependent;
-                        sw.WriteLine(partFilePath);
+                        var partLine = Path.Combine(outputFolder, part.PrimaryDxfFileName) + "," + part.Name + "," + part.Width + "," + part.Length + "," + part.Thickness + "," + part.Material + "," + part.Unit + "," + part.Quantity + "," + rotate + "," + mirror + "," + part.Face + "," + faceDependent;
+                        sw.WriteLine(partLine);
                     }
                 }
             }
@@ -98,8 +98,8 @@ namespace FENROVAN.Code.Managers
                             // the part holds it, so it must already be usable from wherever the
                             // nesting reads this file; Path.Combine with one argument returns it
                             // unchanged.
-                            var partFilePath = Path.Combine(part.PrimaryDxfFileName) + "," + part.Name + "," + part.Width + "," + part.Length + "," + part.Thickness + "," + part.Material + "," + part.Unit + "," + part.Quantity + "," + rotate + "," + mirror + "," + part.Face + "," + faceDependent;
-                            sw.WriteLine(partFilePath);
+                            var partLine = Path.Combine(part.PrimaryDxfFileName) + "," + part.Name + "," + part.Width + "," + part.Length + "," + part.Thickness + "," + part.Material + "," + part.Unit + "," + part.Quantity + "," + rotate + "," + mirror + "," + part.Face + "," + faceDependent;
+                            sw.WriteLine(partLine);
                         }
                     }
                 }

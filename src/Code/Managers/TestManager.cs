@@ -231,12 +231,12 @@ namespace FENROVAN.Code.Managers
                     var definitionFile = Path.Combine(SettingsManager.SharedDirectory, "Nesting\\NESTING.DEFX");
 
                     //Add the an ATP in temp for this nesting
-                    var strat = Path.Combine(SettingsManager.SharedDirectory, "ATP\\Definitions\\Mastercam.xml");
+                    var atpDefinition = Path.Combine(SettingsManager.SharedDirectory, "ATP\\Definitions\\Mastercam.xml");
                     var tempFile = Path.Combine(SettingsManager.TempDirectory, "ATF_ATP_MCAM.txt");
                     // The StreamWriter overwrites any earlier recording.
                     using (StreamWriter file = new StreamWriter(tempFile))
                     {
-                        file.WriteLine(strat);
+                        file.WriteLine(atpDefinition);
                         // The cutlist is always recorded as MastercamCutlist.txt in the last
                         // selected directory, not as the Cutlist setting.
                         var cl = Path.Combine(definition.MySettings.LastSelectedActiveDirectory, "MastercamCutlist.txt");
@@ -266,10 +266,10 @@ namespace FENROVAN.Code.Managers
             {
                 //Open Supported Machines dialog for logging
                 MasterDefinitionManager.Instance.Name = "KCDw";
-                var machName = MasterDefinitionManager.Instance.Name;
-                if (machName != "Mastercam")
+                var definitionName = MasterDefinitionManager.Instance.Name;
+                if (definitionName != "Mastercam")
                 {
-                    using (MainView atpView = new MainView(machName, definition))
+                    using (MainView atpView = new MainView(definitionName, definition))
                     {
                         atpView.ShowDialog(WindowService.Instance.MastercamHandle);
                     }
@@ -288,11 +288,11 @@ namespace FENROVAN.Code.Managers
                     var definitionFile = Path.Combine(SettingsManager.SharedDirectory, "Nesting\\NESTING.DEFX");
 
                     //Add the an ATP in temp for this nesting
-                    var strat = Path.Combine(SettingsManager.SharedDirectory, "ATP\\Definitions\\" + MasterDefinitionManager.Instance.Name + ".xml");
+                    var atpDefinition = Path.Combine(SettingsManager.SharedDirectory, "ATP\\Definitions\\" + MasterDefinitionManager.Instance.Name + ".xml");
                     var tempFile = Path.Combine(SettingsManager.TempDirectory, "ATF_ATP.txt");
                     using (StreamWriter file = new StreamWriter(tempFile))
                     {
-                        file.WriteLine(strat);
+                        file.WriteLine(atpDefinition);
                         file.WriteLine(definition.MySettings.Cutlist);
                         file.WriteLine(definition.MySettings.StrategyPath);
                         file.WriteLine(definition.MySettings.MachineDefinition);
