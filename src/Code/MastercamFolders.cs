@@ -35,8 +35,7 @@ namespace FENROVAN.Code
                 // Default used only when the per-user "Directory" value is absent from the
                 // registry key.
                 var folder = Path.Combine(programFilesFolder, Globals.MastercamVersionString + @"\Mastercam");
-                var settingsString = GetRegistryValue(RegistryHive.CurrentUser, MastercamRegistryKey, "Directory", folder);
-                return settingsString;
+                return GetRegistryValue(RegistryHive.CurrentUser, MastercamRegistryKey, "Directory", folder);
             }
         }
 
