@@ -88,7 +88,7 @@ namespace FENROVAN.Code.Managers
                         }
                         pKey++;
 
-                        #region Material ----- > A
+                        #region Material
 
                         material.PrimaryKey     = pKey;
                         material.Width          = materialDataRow["Width"].ToString();
@@ -146,7 +146,7 @@ namespace FENROVAN.Code.Managers
                             if (part == null) continue;
                             cKey++;
 
-                            #region Part ----- > B
+                            #region Part
 
                             part.PrimaryKey = cKey;
                             part.ForeignKey = pKey;
@@ -179,7 +179,7 @@ namespace FENROVAN.Code.Managers
                             #endregion
                         }
 
-                        #region End of Loop Processing ---- > A + C
+                        #region End of Loop Processing
 
                         // These counts decide in SortFaces which face gets nested. Parts with a
                         // Both sort face are counted on neither side.

@@ -661,7 +661,7 @@ namespace FENROVAN.Code.Managers
             // Create a dataset
             var dataSet = new DataSet(DatasetCutlist);
 
-            // 2.  Create table and add to dataset
+            // Create table and add to dataset
             dataSet.Tables.Add(CreateMaterialTable(definition, CutlistManager.Instance.MaterialList));
             dataSet.Tables.Add(CreatePartsTable(dataSet.Tables[DatasetMaterialTable], CutlistManager.Instance.PartsList));
 
@@ -693,7 +693,7 @@ namespace FENROVAN.Code.Managers
             // Other products take the names from the cutlist.
             var materialList = new List<string> { definition.MySettings.DefaultMaterialName };
 
-            // 2.  Create table and add to dataset
+            // Create table and add to dataset
             if (definition.Product == Globals.CabinetProduct.Mastercam)
             {
                 dataSet.Tables.Add(this.CreateMaterialTable(definition, materialList));
