@@ -507,7 +507,7 @@ namespace FENROVAN.Code.Managers
                 if (SettingsManager.GradientBackground == GradientOption.None)
                 {
                     var color = SettingsManager.BackgroundColor;
-                    SettingsManager.BackgroundColor = 15;
+                    SettingsManager.BackgroundColor = Globals.MastercamColourWhite;
                     MakeGeometryColorPrintFriendly();
                     // A failed SaveToBitmap is stored on the material as its image error flag.
                     thisMaterial.HasPartImageErrors = !FileManager.SaveToBitmap(bitmap, false);
@@ -526,7 +526,7 @@ namespace FENROVAN.Code.Managers
                     // A gradient would override the solid background, so it is turned off and
                     // restored after the save.
                     SettingsManager.GradientBackground = GradientOption.None;
-                    SettingsManager.BackgroundColor = 15;
+                    SettingsManager.BackgroundColor = Globals.MastercamColourWhite;
                     MakeGeometryColorPrintFriendly();
                     thisMaterial.HasPartImageErrors = !FileManager.SaveToBitmap(bitmap, false);
                     SettingsManager.GradientBackgroundStartColor = startColor;
@@ -759,7 +759,7 @@ namespace FENROVAN.Code.Managers
             {
                 foreach (var geometry in geometries)
                 {
-                    geometry.Color = 0;
+                    geometry.Color = Globals.MastercamColourBlack;
                     // The width is multiplied by 4 so that lines stay visible in print.
                     // SetGeometryBackgroundColor divides by the same 4.
                     geometry.LineWidth *= 4;
