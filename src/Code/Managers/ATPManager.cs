@@ -309,7 +309,7 @@ namespace FENROVAN.Code.Managers
                                         {
                                             if (!part.IsBackFaceFile)
                                             {
-                                                goto outerLoop;
+                                                goto rotateSaveAndMachine;
                                             }
                                         }
                                         break;
@@ -321,7 +321,7 @@ namespace FENROVAN.Code.Managers
                                             {
                                                 if (part.HasToBeMirrored)
                                                 {
-                                                    goto outerLoop;
+                                                    goto rotateSaveAndMachine;
                                                 }
                                                 part.IsToBeNested = false;
                                                 break;
@@ -347,7 +347,7 @@ namespace FENROVAN.Code.Managers
                         // Jump target for the secondary-operation cases. The order of the steps
                         // below matters: geometry is rotated and merged before the bitmap and
                         // save, so the saved file and the picture match the machined geometry.
-                        outerLoop:
+                        rotateSaveAndMachine:
                         if (rotateDxf)
                         {
                             Rotate();
@@ -631,13 +631,13 @@ namespace FENROVAN.Code.Managers
                 SelectionManager.UnselectAllGeometry();
                 var geometryDepthFromLevel = 0.0;
 
-                bool ignoreNegativeLevels = definition.MySettings.IgnoreEmptyLevels == @"1" ;
+                bool ignoreEmptyLevels = definition.MySettings.IgnoreEmptyLevels == @"1" ;
             
             
             
                 // With IgnoreEmptyLevels on, a named level without geometry is treated as a
                 // success, so nothing is imported for it.
-                if (ignoreNegativeLevels)
+                if (ignoreEmptyLevels)
                 {
                   if (ValidationManager.NamedLevelHasNoGeometry(thisLevel))
                   {

@@ -44,7 +44,7 @@ namespace FENROVAN.Code.Managers
         /// <returns></returns>
         public ArrayList GetListOfMaterialsFromTable(DataSet dataSet)
         {
-            ArrayList idList = new ArrayList();
+            ArrayList materials = new ArrayList();
 
             foreach (DataTable dataTable in dataSet.Tables)
             {
@@ -109,11 +109,11 @@ namespace FENROVAN.Code.Managers
                         material.AddPart(part);
                     }
 
-                    idList.Add(material);
+                    materials.Add(material);
                 }
             }
 
-            return idList;
+            return materials;
         }
         #endregion
 
@@ -872,63 +872,63 @@ namespace FENROVAN.Code.Managers
         private string GetOperationNameFromType(OperationType operationType)
         {
             // Types with no mapping show the Undefined text.
-            string unknown = ApplicationStrings.Undefined;
+            string operationName = ApplicationStrings.Undefined;
 
             switch (operationType)
             {
                 case OperationType.OnionSkinning:
                     {
-                        unknown = ApplicationStrings.OnionSkinning;
+                        operationName = ApplicationStrings.OnionSkinning;
                         break;
                     }
                 case OperationType.Slot:
                     {
-                        unknown = ApplicationStrings.SlotMill;
+                        operationName = ApplicationStrings.SlotMill;
                         break;
                     }
                 case OperationType.CircleMill:
                     {
-                        unknown = ApplicationStrings.CircleMill;
+                        operationName = ApplicationStrings.CircleMill;
                         break;
                     }
                 case OperationType.HelixBore:
                     {
-                        unknown = ApplicationStrings.HelixBore;
+                        operationName = ApplicationStrings.HelixBore;
                         break;
                     }
                 case OperationType.Engrave:
                     {
-                        unknown = ApplicationStrings.Engrave;
+                        operationName = ApplicationStrings.Engrave;
                         break;
                     }
                 case OperationType.Contour:
                     {
-                        unknown = ApplicationStrings.Contour;
+                        operationName = ApplicationStrings.Contour;
                         break;
                     }
                 case OperationType.Pocket:
                     {
-                        unknown = ApplicationStrings.Pocket;
+                        operationName = ApplicationStrings.Pocket;
                         break;
                     }
                 case OperationType.Drill:
                     {
-                        unknown = ApplicationStrings.Drill;
+                        operationName = ApplicationStrings.Drill;
                         break;
                     }
                 case OperationType.ThreadMill:
                     {
-                        unknown = ApplicationStrings.ThreadMill;
+                        operationName = ApplicationStrings.ThreadMill;
                         break;
                     }
                 case OperationType.BlockDrill:
                     {
-                        unknown = ApplicationStrings.BlockDrill;
+                        operationName = ApplicationStrings.BlockDrill;
                         break;
                     }
             }
 
-            return unknown;
+            return operationName;
         }
         #endregion
     }

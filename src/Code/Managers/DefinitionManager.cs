@@ -149,15 +149,15 @@ namespace FENROVAN.Code.Managers
             // Flattens the direct children of every ATP-DEFINITION element into one sequence. If
             // the file held two such elements, or a child appears twice, the later value
             // overwrites the earlier one.
-            foreach (var childNodes in nodeList.Cast<XmlNode>().Select(node => node.ChildNodes).SelectMany(childNodes => childNodes.Cast<XmlNode>(), (childNodes, n) => n))
+            foreach (var childNode in nodeList.Cast<XmlNode>().Select(node => node.ChildNodes).SelectMany(childNodes => childNodes.Cast<XmlNode>(), (childNodes, n) => n))
             {
-                switch (childNodes.Name)
+                switch (childNode.Name)
                 {
                     case "COLUMNS":
-                        def.Columns = childNodes.InnerText;
+                        def.Columns = childNode.InnerText;
                         break;
                     case "CUSTOM-COLUMNS":
-                        def.CustomColumns = childNodes.InnerText;
+                        def.CustomColumns = childNode.InnerText;
                         break;
                     case "PRODUCT":
                         // Cleared before the branch, so once a PRODUCT element has been seen the
@@ -171,7 +171,7 @@ namespace FENROVAN.Code.Managers
                             // int.Parse throws on empty or non-numeric text and on values outside
                             // the int range. The cast accepts any int, including one that matches
                             // no CabinetProduct member.
-                            def.Product = (Globals.CabinetProduct)int.Parse(childNodes.InnerText);
+                            def.Product = (Globals.CabinetProduct)int.Parse(childNode.InnerText);
                         }
                         else
                         {
@@ -184,10 +184,10 @@ namespace FENROVAN.Code.Managers
                     // Top-level NAME only; the NAME inside CUTLIST is handled in the nested switch
                     // below.
                     case "NAME":
-                        def.Name = childNodes.InnerText;
+                        def.Name = childNode.InnerText;
                         break;
                     case "CUTLIST":
-                        var xmlNodeList = childNodes.ChildNodes;
+                        var xmlNodeList = childNode.ChildNodes;
                         // Element order inside CUTLIST is free; each known name sets one property
                         // and unknown names are ignored.
                         foreach (XmlNode node in xmlNodeList)
@@ -279,7 +279,7 @@ namespace FENROVAN.Code.Managers
                         }
                         break;
                     case "SETTINGS":
-                        var nodes = childNodes.ChildNodes;
+                        var nodes = childNode.ChildNodes;
                         // Same rule as CUTLIST: matched by name, order free, last duplicate wins,
                         // missing elements keep defaults.
                         foreach (XmlNode node in nodes)
