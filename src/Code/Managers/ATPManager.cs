@@ -779,9 +779,9 @@ namespace FENROVAN.Code.Managers
                         }
                         var contourOperation = (ContourOperation) operation;
                         var contourComp = contourOperation.CutterComp.Direction;
-                        var shouldSetConventional1 = conventional && contourComp == CutterCompDir.Computer ||
+                        var shouldSetContourConventional = conventional && contourComp == CutterCompDir.Computer ||
                                                      conventional == false && contourComp == CutterCompDir.Control;
-                        if (shouldSetConventional1)
+                        if (shouldSetContourConventional)
                         {
                             foreach (Chain chain in contourChains)
                             {

@@ -385,16 +385,16 @@ namespace FENROVAN.Code.Managers
         public DataTable MakeOperationsTable(string opfile)
         {
             var dataTable = new DataTable(DatasetOperationsTable);
-            var dataColumn1 = new DataColumn("OP ID", typeof(int));
-            dataTable.Columns.Add(dataColumn1);
-            dataColumn1 = new DataColumn(ApplicationStrings.OperationType, typeof(string));
-            dataTable.Columns.Add(dataColumn1);
-            dataColumn1 = new DataColumn(ApplicationStrings.ToolComment, typeof(string));
-            dataTable.Columns.Add(dataColumn1);
-            dataColumn1 = new DataColumn(ApplicationStrings.ToolNumber, typeof(string));
-            dataTable.Columns.Add(dataColumn1);
-            dataColumn1 = new DataColumn(ApplicationStrings.OperationComment, typeof(string));
-            dataTable.Columns.Add(dataColumn1);
+            var dataColumn = new DataColumn("OP ID", typeof(int));
+            dataTable.Columns.Add(dataColumn);
+            dataColumn = new DataColumn(ApplicationStrings.OperationType, typeof(string));
+            dataTable.Columns.Add(dataColumn);
+            dataColumn = new DataColumn(ApplicationStrings.ToolComment, typeof(string));
+            dataTable.Columns.Add(dataColumn);
+            dataColumn = new DataColumn(ApplicationStrings.ToolNumber, typeof(string));
+            dataTable.Columns.Add(dataColumn);
+            dataColumn = new DataColumn(ApplicationStrings.OperationComment, typeof(string));
+            dataTable.Columns.Add(dataColumn);
             // This starts a new file and opens opfile, which replaces the drawing currently loaded
             // in the host. If the open fails, the table is returned with columns but no rows.
             FileManager.New(false);

@@ -616,22 +616,22 @@ namespace FENROVAN.Code.Managers
             // do not exist are skipped without an exception.
             for (int i = 1; i <= 9; i++)
             {
-                string key = Globals.AtpRegistryKeyReports + "\\RR-RPX-0" + i;
-                string key2 = Globals.AtpRegistryKeyReports + "\\RR-TXT-0" + i;
-                string key3 = Globals.AtpRegistryKeyReports + "\\RR-XML-0" + i;
-                Registry.CurrentUser.DeleteSubKey(key, false);
-                Registry.CurrentUser.DeleteSubKey(key2, false);
-                Registry.CurrentUser.DeleteSubKey(key3, false);
+                string rpxKey = Globals.AtpRegistryKeyReports + "\\RR-RPX-0" + i;
+                string txtKey = Globals.AtpRegistryKeyReports + "\\RR-TXT-0" + i;
+                string xmlKey = Globals.AtpRegistryKeyReports + "\\RR-XML-0" + i;
+                Registry.CurrentUser.DeleteSubKey(rpxKey, false);
+                Registry.CurrentUser.DeleteSubKey(txtKey, false);
+                Registry.CurrentUser.DeleteSubKey(xmlKey, false);
             }
 
             for (int i = 10; i <= 30; i++)
             {
-                string key = Globals.AtpRegistryKeyReports + "\\RR-RPX-" + i;
-                string key2 = Globals.AtpRegistryKeyReports + "\\RR-TXT-" + i;
-                string key3 = Globals.AtpRegistryKeyReports + "\\RR-XML-" + i;
-                Registry.CurrentUser.DeleteSubKey(key, false);
-                Registry.CurrentUser.DeleteSubKey(key2, false);
-                Registry.CurrentUser.DeleteSubKey(key3, false);
+                string rpxKey = Globals.AtpRegistryKeyReports + "\\RR-RPX-" + i;
+                string txtKey = Globals.AtpRegistryKeyReports + "\\RR-TXT-" + i;
+                string xmlKey = Globals.AtpRegistryKeyReports + "\\RR-XML-" + i;
+                Registry.CurrentUser.DeleteSubKey(rpxKey, false);
+                Registry.CurrentUser.DeleteSubKey(txtKey, false);
+                Registry.CurrentUser.DeleteSubKey(xmlKey, false);
             }
         }
 
