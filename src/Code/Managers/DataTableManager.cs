@@ -441,8 +441,7 @@ namespace FENROVAN.Code.Managers
                 if (unsupported)
                 {
                     // Alert the user of any unsupported or unkown operations.
-                    string msg1 = ApplicationStrings.UnsupportedOperationForNETHookAPINotLoadedMessage;
-                    MessageBox.Show(msg1, ApplicationStrings.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(ApplicationStrings.UnsupportedOperationForNETHookAPINotLoadedMessage, ApplicationStrings.ApplicationTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
 
