@@ -619,14 +619,14 @@ namespace FENROVAN.UI
 
                 // With multiselect, FileName is the first selected file. Its folder becomes the
                 // starting folder next time.
-                var f1 = Path.GetDirectoryName(o.FileName);
-                definition.MySettings.LastSelectedActiveDirectory = f1;
+                var folder = Path.GetDirectoryName(o.FileName);
+                definition.MySettings.LastSelectedActiveDirectory = folder;
 
                 var files = o.FileNames;
 
                 if (!files.Any())
                 {
-                    MessageBox.Show(this, ResourceStrings.ApplicationStrings.NoMatchingFilesFoundMessage + " " + f1);
+                    MessageBox.Show(this, ResourceStrings.ApplicationStrings.NoMatchingFilesFoundMessage + " " + folder);
                     return;
                 }
 
