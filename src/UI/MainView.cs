@@ -822,7 +822,7 @@ namespace FENROVAN.UI
                 // The loaded cutlist and its path are cleared, and the strategy box is emptied,
                 // before the new configuration's settings are read.
                 this.grdCutlist.DataSource = null;
-                this.grdCutlist.Text = (string)null;
+                this.grdCutlist.Text = null;
                 this.txtActiveStrategy.SetFilePathTextEx(string.Empty);
                 this.txtCutlist.SetFilePathTextEx(string.Empty);
                 this.cutlistType = this.cboActiveConfig.Text;
@@ -1416,7 +1416,7 @@ namespace FENROVAN.UI
             }
 
             this.grdCutlist.DataSource = null;
-            this.grdCutlist.Text = (string)null;
+            this.grdCutlist.Text = null;
             this.txtCutlist.SetFilePathTextEx(string.Empty);
             // Grid, path box and parse state are cleared together, so none of them still refers to
             // the old cutlist.
