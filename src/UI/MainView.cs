@@ -648,7 +648,7 @@ namespace FENROVAN.UI
             res.SetCustomizedString("DeleteSingleRowMessageTitle", ResourceStrings.ApplicationStrings.DeleteSingleRowMessageTitle);
         }
         #endregion Events
-        #region OnXXXX Methods
+        #region Methods
 
         /// <summary>
         /// Method to validate the cutlist form.
@@ -1591,6 +1591,6 @@ namespace FENROVAN.UI
             // by the picker and by configuration switches.
             this.definition.MySettings.LastSelectedOutputDirectory = this.txtOutputFolder.Text;
         }
-        #endregion OnXXXX Methods
+        #endregion Methods
     }
 }
