@@ -77,8 +77,6 @@ namespace FENROVAN.UI
 		/// </summary>
 		public frmAbout()
 		{
-			// Definition is assigned only after InitializeComponent, and the Load handler reads
-			// it, so it must be set before the dialog is shown.
 			this.InitializeComponent();
 		}
 
