@@ -669,12 +669,12 @@ namespace FENROVAN.UI
       }
 
       // Any text other than fine or medium, including an empty selection, saves as 2.
-      string str = cboAccuracy.Text.Trim();
-      if (str == ApplicationStrings.FineNesting)
+      string accuracy = cboAccuracy.Text.Trim();
+      if (accuracy == ApplicationStrings.FineNesting)
       {
         nestingFile.Params.Accuracy.Data = 0;
       }
-      else if (str == ApplicationStrings.MediumNesting)
+      else if (accuracy == ApplicationStrings.MediumNesting)
       {
         nestingFile.Params.Accuracy.Data = 1;
       }
@@ -683,16 +683,16 @@ namespace FENROVAN.UI
         nestingFile.Params.Accuracy.Data = 2;
       }
 
-      string str1 = cboNestingcorner.Text.Trim();
-      if (str1 == ApplicationStrings.LowerLeftNesting)
+      string corner = cboNestingcorner.Text.Trim();
+      if (corner == ApplicationStrings.LowerLeftNesting)
       {
         nestingFile.Params.StartingCorner.Data = 1;
       }
-      else if (str1 == ApplicationStrings.LowerRightNesting)
+      else if (corner == ApplicationStrings.LowerRightNesting)
       {
         nestingFile.Params.StartingCorner.Data = 2;
       }
-      else if (str1 == ApplicationStrings.UpperRightNesting)
+      else if (corner == ApplicationStrings.UpperRightNesting)
       {
         nestingFile.Params.StartingCorner.Data = 3;
       }
@@ -703,16 +703,16 @@ namespace FENROVAN.UI
 
       // X, Y and C match the letters the load code recognises. Anything else is read back as the
       // longest option.
-      string str2 = cboFilldirection.Text.Trim();
-      if (str2 == ApplicationStrings.HorizontalNesting)
+      string fillDirection = cboFilldirection.Text.Trim();
+      if (fillDirection == ApplicationStrings.HorizontalNesting)
       {
         nestingFile.Params.SheetFillDirection.Data = "X";
       }
-      else if (str2 == ApplicationStrings.VerticalNesting)
+      else if (fillDirection == ApplicationStrings.VerticalNesting)
       {
         nestingFile.Params.SheetFillDirection.Data = "Y";
       }
-      else if (str2 == ApplicationStrings.CalculateNesting)
+      else if (fillDirection == ApplicationStrings.CalculateNesting)
       {
         nestingFile.Params.SheetFillDirection.Data = "C";
       }
@@ -725,16 +725,16 @@ namespace FENROVAN.UI
 
       // Empty or unparsable text leaves the file's current distance unchanged. For example, "abc"
       // keeps the old value.
-      string str8 = txtPartpartdistance.Text;
-      if ((str8 != "") && (double.TryParse(str8, out double result)))
+      string partDistanceText = txtPartpartdistance.Text;
+      if ((partDistanceText != "") && (double.TryParse(partDistanceText, out double partDistance)))
       {
-        nestingFile.Params.PartToPartDistance.Data = result;
+        nestingFile.Params.PartToPartDistance.Data = partDistance;
       }
 
-      string str_8 = txtSheetmargin.Text;
-      if ((str_8 != "") && (double.TryParse(str_8, out double result_8)))
+      string sheetMarginText = txtSheetmargin.Text;
+      if ((sheetMarginText != "") && (double.TryParse(sheetMarginText, out double sheetMargin)))
       {
-        nestingFile.Params.SheetToPartDistance.Data = result_8;
+        nestingFile.Params.SheetToPartDistance.Data = sheetMargin;
       }
 
       // Nothing reaches the file until Commit. An exception before this point leaves the file as
