@@ -644,26 +644,26 @@ namespace FENROVAN.UI
             if (!rdo.Checked)
               break;
 
-            nestingFile.Params.SortMode.Data = 3;
+            nestingFile.Params.SortMode.Data = (int)Globals.NestingSortingMethod.DatabaseOrder;
             break;
 
           case "optMaxVacuum":
             if (!rdo.Checked)
               break;
 
-            nestingFile.Params.SortMode.Data = 2;
+            nestingFile.Params.SortMode.Data = (int)Globals.NestingSortingMethod.MaxVac;
             break;
 
           case "optToolNumberAscending":
             if (!rdo.Checked)
               break;
 
-            nestingFile.Params.SortMode.Data = 4;
+            nestingFile.Params.SortMode.Data = (int)Globals.NestingSortingMethod.ToolNumberAsc;
             break;
 
           case "optToolNumberDescending":
             if (rdo.Checked)
-              nestingFile.Params.SortMode.Data = 5;
+              nestingFile.Params.SortMode.Data = (int)Globals.NestingSortingMethod.ToolNumberDsc;
             break;
         }
       }
