@@ -232,9 +232,9 @@ namespace FENROVAN.UI
                 // rather than showing the previous list.
                 grdStrategy.DataSource = null;
 
-                var x = LevelManager.Deserialize(levels);
+                var levelNames = LevelManager.Deserialize(levels);
 
-                if (x == null)
+                if (levelNames == null)
                 {
                     return;
                 }
@@ -248,7 +248,7 @@ namespace FENROVAN.UI
                 var applyFilter = (Definition.MySettings.FilterLevel == "1");
 
                 // Add the levels, without level 0 when the filter is on
-                foreach (string item in x)
+                foreach (string item in levelNames)
                 {
                     if (applyFilter && item == "0")
                     {
@@ -276,9 +276,9 @@ namespace FENROVAN.UI
             try
             {
                 grdStrategy.DataSource = null;
-                var x = LevelManager.Deserialize(levels);
+                var levelNames = LevelManager.Deserialize(levels);
 
-                if (x == null) return;
+                if (levelNames == null) return;
 
                 // Every row gets only its Level. Operation starts as DBNull until LoadGridData or
                 // the user fills it.
@@ -288,7 +288,7 @@ namespace FENROVAN.UI
                 table.Columns.Add(ApplicationStrings.Operation, typeof(string));
                 table.Columns.Add(ApplicationStrings.Edit, typeof(string));
 
-                foreach (var item in x)
+                foreach (var item in levelNames)
                 {
                     table.Rows.Add(item);
                 }
@@ -360,10 +360,10 @@ namespace FENROVAN.UI
         {
             try
             {
-                var x = data.GetOperationsList();
+                var operationIds = data.GetOperationsList();
                 var i = 0;
                 grdStrategy.BeginUpdate();
-                foreach (int item in x)
+                foreach (int item in operationIds)
                 {
                     if (item == -1)
                     {
@@ -416,15 +416,15 @@ namespace FENROVAN.UI
         {
             // Rows is stored as the last index, not the count. For example, 3 grid rows give Rows
             // = 2.
-            var x = new Strategy(theSelected);
+            var data = new Strategy(theSelected);
 
             try
             {
                 var n = grdStrategy.Rows.Count - 1;
-                x.Rows = n;
+                data.Rows = n;
                 for (var i = 0; i <= n; i++)
                 {
-                    x.AddLevel(grdStrategy.Rows[i].Cells[ApplicationStrings.Level].Value.ToString());
+                    data.AddLevel(grdStrategy.Rows[i].Cells[ApplicationStrings.Level].Value.ToString());
 
                     // Three cell states are saved as -1: DBNull, an empty string, and any text
                     // that does not parse as an integer. The placeholder message written by
@@ -432,25 +432,25 @@ namespace FENROVAN.UI
                     // as -1.
                     if (grdStrategy.Rows[i].Cells[ApplicationStrings.Operation].Value == DBNull.Value)
                     {
-                        x.AddOperation(-1);
+                        data.AddOperation(-1);
                     }
                     else
                     {
                         var opId = grdStrategy.Rows[i].Cells[ApplicationStrings.Operation].Value.ToString();
                         if (string.IsNullOrEmpty(opId))
                         {
-                            x.AddOperation(-1);
+                            data.AddOperation(-1);
                         }
                         else
                         {
                             int value;
                             if (int.TryParse(opId, out value))
                             {
-                                x.AddOperation(value);
+                                data.AddOperation(value);
                             }
                             else
                             {
-                                x.AddOperation(-1);
+                                data.AddOperation(-1);
                             }
                             
                         }
@@ -463,7 +463,7 @@ namespace FENROVAN.UI
                 return null;
             }
 
-            return x;
+            return data;
         }
 
         /// <summary>
@@ -471,10 +471,10 @@ namespace FENROVAN.UI
         /// converted to token form, and each row's level and operation id are captured the same way
         /// as SaveGridData(int).
         /// </summary>
-        private Strategy SaveGridData(string f)
+        private Strategy SaveGridData(string filename)
         {
             var level = SingletonBehaviour<UtilityService>.Instance.SetTokenPath(txtLevelScan.GetFilePathValueEx(), Globals.FileType.Level);
-            var strategy = SingletonBehaviour<UtilityService>.Instance.SetTokenPath(f, Globals.FileType.Strategy);
+            var strategy = SingletonBehaviour<UtilityService>.Instance.SetTokenPath(filename, Globals.FileType.Strategy);
             var opFile = txtOperationsFile.GetFilePathValueEx();
             string op;
             // The operations file type depends on the running product. Any product other than
@@ -1658,18 +1658,18 @@ namespace FENROVAN.UI
                     {
                         var data = new StrategyLevels(folderPath, files, Definition);
 
-                        var tmp = SingletonBehaviour<LevelManager>.Instance.LevelScan(data);
+                        var scannedLevels = SingletonBehaviour<LevelManager>.Instance.LevelScan(data);
                         var dt = (DataTable)grdStrategy.DataSource;
                         if (dt != null)
                         {
                             var newRow = dt.NewRow();
                             var rows = newRow.Table.Rows;
-                            foreach (string t in tmp)
+                            foreach (string level in scannedLevels)
                             {
-                                if (!LevelNameExists(rows, t))
+                                if (!LevelNameExists(rows, level))
                                 {
                                     var dr = newRow.Table.NewRow();
-                                    dr[ApplicationStrings.Level] = t;
+                                    dr[ApplicationStrings.Level] = level;
                                     newRow.Table.Rows.Add(dr);
                                     isLevelDirty = true;
                                 }
@@ -1681,8 +1681,8 @@ namespace FENROVAN.UI
                     // Any other case lets LevelScan write strFileName, appending when doAppend is
                     // set and overwriting otherwise. The returned level text then replaces the
                     // grid contents.
-                    var data1 = new StrategyLevels(folderPath, files, strFileName, Definition);
-                    var levelstring = SingletonBehaviour<LevelManager>.Instance.LevelScan(doAppend, data1);
+                    var scanData = new StrategyLevels(folderPath, files, strFileName, Definition);
+                    var levelstring = SingletonBehaviour<LevelManager>.Instance.LevelScan(doAppend, scanData);
 
                     if (!string.IsNullOrEmpty(levelstring))
                     {
