@@ -485,8 +485,8 @@ namespace FENROVAN.UI
                                     }
                                 }
 
-                                var conventionalCutting = this.chkEdit.Checked;
-                                OperationsManager.PostOperations(operations, directory, conventionalCutting, true, false);
+                                var editNc = this.chkEdit.Checked;
+                                OperationsManager.PostOperations(operations, directory, editNc, true, false);
                                 foreach (var operation in operations)
                                 {
                                     operation.Regenerate();
@@ -556,7 +556,7 @@ namespace FENROVAN.UI
             this.formIsLoading = true;
             var files = Directory.GetFiles(MastercamSettings.SharedDefinitionsFolder, "*.xml");
             var hasConfigs = false;
-            foreach (var working in from files1 in files select Path.GetFileNameWithoutExtension(files1) into working where working != null select working)
+            foreach (var working in from file in files select Path.GetFileNameWithoutExtension(file) into working where working != null select working)
             {
                 this.cboActiveConfig.Items.Add(working);
                 hasConfigs = true;
