@@ -610,8 +610,7 @@ namespace FENROVAN.UI
       // value read from the file.
       foreach (RadioButton rdo in fraStop.Controls.Cast<Control>().Where(ctrl => ctrl.GetType().Name == "RadioButton").Cast<RadioButton>())
       {
-        string name = rdo.Name;
-        switch (name)
+        switch (rdo.Name)
         {
           case "optStopOff":
             if (!rdo.Checked)
