@@ -1,9 +1,11 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using System.Xml;
 using FENROVAN.Code;
 using FENROVAN.Code.Managers;
+using FENROVAN.UI;
 using Mastercam.App.Types;
 using Mastercam.Database;
 using Mastercam.IO;
@@ -63,6 +65,25 @@ namespace FENROVAN.Tests
             Assert.Equal(MCamReturn.NoErrors, ATPManager.Instance.ProcessSingleFile(definition));
             Assert.True(FileManager.Save());
             Assert.Equal("DEPTH\t-0.3", Operation(drawing, "Outline")[0]);
+        }
+
+        [Fact]
+        public void New_strategy_on_the_single_file_screen_keeps_the_drawing_the_screen_was_opened_on()
+        {
+            var (definition, drawing) = Prepare(Host.NewFolder(), -0.75);
+            using (var view = new SingleFileView(definition))
+            {
+                view.Show();
+
+                // The strategy explorer opens, and its Close (nothing changed) starts a new host file.
+                using (Host.Answer(explorer => Host.Find<Button>(explorer, "cmdClose").PerformClick()))
+                {
+                    Host.Tool(view, "btnNewStrategy").PerformClick();
+                }
+            }
+
+            Assert.Equal(drawing, FileManager.CurrentFileName);
+            Assert.Equal(MCamReturn.NoErrors, ATPManager.Instance.ProcessSingleFile(definition));
         }
 
         /// <summary>The depth, top of stock, compensation and chain or drill point lines of the saved operation.</summary>

@@ -632,10 +632,17 @@ namespace FENROVAN.UI
         /// <param name="e">The <see cref="EventArgs"/> instance containing data from event.</param>
         private void OnAddStrategy(object sender, EventArgs e)
         {
+            var file = FileManager.CurrentFileName;
             var newStrategy = SingletonBehaviour<ATPManager>.Instance.AddStrategy(this, this.Definition);
             if (!string.IsNullOrEmpty(newStrategy) && File.Exists(newStrategy))
             {
                 this.txtActiveStrategy.SetFilePathTextEx(newStrategy);
+            }
+
+            if (file != FileManager.CurrentFileName)
+            {
+                FileManager.Open(file);
+                GraphicsManager.FitScreen();
             }
         }
 
